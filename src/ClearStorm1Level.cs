@@ -1,0 +1,89 @@
+/// <summary>
+/// Quest for clearing a single level in one pack. It pays RewardCount coins of RewardItemName once
+/// it is achieved.
+/// </summary>
+public class ClearStorm1Level : MahjongQuest
+{
+    private const int PACKAGE = 14;
+    /// <summary>
+    /// This index is zero-based, so 0 is the first level, which the description calls 1. The
+    /// getters below use the literal 0, which must stay equal to this value.
+    /// </summary>
+    private const int LV_INDEX = 0;
+
+    public override int GroupIndex
+    {
+        get { return 15; }
+    }
+    public override int Index
+    {
+        get { return 0; }
+    }
+    public override string Title
+    {
+        get { return "速度的力量！"; }
+    }
+    public override string Description
+    {
+        get { return "完成'疾'的第1关。"; }
+    }
+    public override string RewardItemName
+    {
+        get { return "coin"; }
+    }
+    public override int RewardCount
+    {
+        get { return 10; }
+    }
+    public override string ID
+    {
+        get { return "ClearStorm1"; }
+    }
+
+    protected override bool IsAchieved
+    {
+        get
+        {
+            PriveLio.Diagnostics.Debugger.Assert(true);
+            PriveLio.Diagnostics.Debugger.Assert(PACKAGE < DataContainer<Data.Root>.Data.packages.Length);
+            PriveLio.Diagnostics.Debugger.Assert(true);
+            // A non-empty level list is the same bound as 0 < Length for index 0.
+            PriveLio.Diagnostics.Debugger.Assert(DataContainer<Data.Root>.Data.packages[PACKAGE].levels.Length != 0);
+            return DataContainer<Data.Root>.Data.packages[PACKAGE].levels[0].record.clearCount > 0;
+        }
+    }
+
+    public override void BeginTracking()
+    {
+        PlaySceneHandler.onClearedLevel += OnClearedLevel;
+    }
+
+    public override void EndTracking()
+    {
+        PlaySceneHandler.onClearedLevel -= OnClearedLevel;
+    }
+
+    public override string GetProgress()
+    {
+        // This is a single-step quest, so progress is always "0/1" or "1/1".
+        int progress = IsAchieved ? 1 : 0;
+        int total = 1;
+        return string.Format("{0}/{1}", progress, total);
+    }
+    
+    private void OnAchieved()
+    {
+        this.State = STATE.ACHIEVED;
+    }
+
+    private void OnClearedLevel(Level level)
+    {
+        // A clear count of exactly 1 limits this to the first clear. Other levels and repeat
+        // clears leave State unchanged.
+        if (DataContainer<Data.Root>.Data.packages[PACKAGE].levels[0].record.clearCount == 1 &&
+            level.PackNumber == PACKAGE && level.LevelNumber == 0)
+        {
+            this.State = STATE.ACHIEVED;
+        }
+    }
+}

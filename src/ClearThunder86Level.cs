@@ -1,0 +1,82 @@
+using PriveLio.Diagnostics;
+using P31RestKit;
+using System;
+
+/// <summary>
+/// Pays 10 coins after level 86 of pack 2 has been cleared. The pack is also written as the literal
+/// 2 below, so it must change together with PACKAGE.
+/// </summary>
+public class ClearThunder86Level : MahjongQuest
+{
+    private const int PACKAGE = 2;
+    /// <summary>
+    /// Zero-based: index 85 is the level the description shows as 86.
+    /// </summary>
+    private const int LV_INDEX = 85;
+
+    public override int GroupIndex { get { return 3; } }
+    public override int Index { get { return 5; } }
+
+    public override string Title { get { return "雷鸣时分"; } }
+
+    public override string Description { get { return "完成'雷'的第86关。"; } }
+
+    public override string RewardItemName { get { return "coin"; } }
+    public override int RewardCount { get { return 10; } }
+
+    public override string ID { get { return "ClearThunder86"; } }
+
+    /// <summary>
+    /// This is true after any clear, including earlier ones, so progress shows 1/1.
+    /// </summary>
+    protected override bool IsAchieved
+    {
+        get
+        {
+            Debugger.Assert(PACKAGE >= 0);
+            Debugger.Assert(PACKAGE < Data.Root.Data.packages.Length);
+
+            Debugger.Assert(LV_INDEX >= 0);
+            Debugger.Assert(LV_INDEX < Data.Root.Data.packages[2].levels.Length);
+
+            return Data.Root.Data.packages[2].levels[LV_INDEX].record.clearCount > 0;
+        }
+    }
+
+    public override void BeginTracking()
+    {
+        PlaySceneHandler.onClearedLevel += OnClearedLevel;
+    }
+
+    public override void EndTracking()
+    {
+        PlaySceneHandler.onClearedLevel -= OnClearedLevel;
+    }
+
+    public override string GetProgress()
+    {
+        int current = IsAchieved ? 1 : 0;
+        int total = 1;
+
+        return String.Format("{0}/{1}", current, total);
+    }
+
+    void OnAchieved()
+    {
+        State = STATE.ACHIEVED;
+    }
+
+    /// <summary>
+    /// clearCount == 1 limits the state change to the first clear, and relies on the record being
+    /// counted before the event fires.
+    /// </summary>
+    private void OnClearedLevel(Level level)
+    {
+        if (Data.Root.Data.packages[2].levels[LV_INDEX].record.clearCount == 1 &&
+            level.PackNumber == 2 &&
+            level.LevelNumber == LV_INDEX)
+        {
+            State = STATE.ACHIEVED;
+        }
+    }
+}

@@ -1,0 +1,80 @@
+using PriveLio.Diagnostics;
+using P31RestKit;
+using System;
+
+/// <summary>
+/// Pays 10 coins after level 6 of pack 0 has been cleared. The literals 0 and 5 below repeat
+/// PACKAGE and LV_INDEX and must change with them.
+/// </summary>
+public class ClearWater6Level : MahjongQuest
+{
+    private const int PACKAGE = 0;
+    /// <summary>
+    /// Zero-based: index 5 is the level the description shows as 6.
+    /// </summary>
+    private const int LV_INDEX = 5;
+
+    public override int GroupIndex { get { return 1; } }
+    public override int Index { get { return 0; } }
+
+    public override string Title { get { return "瀑布之下的修炼之旅！"; } }
+
+    public override string Description { get { return "完成'水'的第6关。"; } }
+
+    public override string RewardItemName { get { return "coin"; } }
+    public override int RewardCount { get { return 10; } }
+
+    public override string ID { get { return "ClearWater6"; } }
+
+    protected override bool IsAchieved
+    {
+        get
+        {
+            Debugger.Assert(PACKAGE >= 0);
+            Debugger.Assert(Data.Root.Data.packages.Length > 0);
+
+            Debugger.Assert(5 >= 0);
+            Debugger.Assert(5 < Data.Root.Data.packages[0].levels.Length);
+
+            // This is true after any clear, including earlier ones, so progress shows 1/1.
+            return Data.Root.Data.packages[0].levels[5].record.clearCount > 0;
+        }
+    }
+
+    public override void BeginTracking()
+    {
+        PlaySceneHandler.onClearedLevel += OnClearedLevel;
+    }
+
+    public override void EndTracking()
+    {
+        PlaySceneHandler.onClearedLevel -= OnClearedLevel;
+    }
+
+    public override string GetProgress()
+    {
+        int current = IsAchieved ? 1 : 0;
+        int total = 1;
+
+        return String.Format("{0}/{1}", current, total);
+    }
+
+    void OnAchieved()
+    {
+        State = STATE.ACHIEVED;
+    }
+
+    /// <summary>
+    /// clearCount == 1 limits the state change to the first clear, and relies on the record being
+    /// counted before the event fires.
+    /// </summary>
+    private void OnClearedLevel(Level level)
+    {
+        if (Data.Root.Data.packages[PACKAGE].levels[LV_INDEX].record.clearCount == 1 &&
+            level.PackNumber == PACKAGE &&
+            level.LevelNumber == 5)
+        {
+            State = STATE.ACHIEVED;
+        }
+    }
+}

@@ -1,0 +1,121 @@
+using UnityEngine;
+
+/// <summary>
+/// Collect 4000 Stars예요
+/// </summary>
+public class Collect4000Stars : MahjongQuest
+{
+	/// <summary>
+	///달성에 필요한 별 수입니다
+	/// </summary>
+	const int TARGET_COUNT = 4000;
+
+	public override int GroupIndex 
+	{
+		get { return 0; }
+	}
+
+	public override int Index 
+	{
+		get { return 13; }
+	}
+
+	public override string Title 
+	{
+		get { return "星海"; }
+	}
+
+	public override string Description 
+	{
+		get { return "收集到4000颗星星"; }
+	}
+	
+	public override string RewardItemName
+	{
+		get 
+		{
+			return "coin";
+		}
+	}
+	
+	public override int RewardCount 
+	{
+		get 
+		{
+			return 10;
+		}
+	}
+
+	public override string ID 
+	{
+		get { return "Collect4000Stars"; }
+	}
+
+	/// <summary>
+	//이미 목표를 달성했는지? 여부예요
+	/// </summary>
+	protected override bool IsAchieved 
+	{
+		// Reads the saved flag, so an earned achievement stays achieved after restart.
+		get { return DataContainer<Data.Root>.Data.gameData.record.isCollect4000Stars; }
+	}
+
+	public override bool IsNeedProgress 
+	{
+		get 
+		{
+			return true;
+		}
+	}
+	
+	public override float Progress 
+	{
+		get 
+		{
+			// Not clamped: 6000 stars gives 1.5.
+			return (DataContainer<Data.Root>.Data.TotalStarCount) / 4000.0f;
+		}
+	}
+	
+	public override void BeginTracking()
+	{
+		ClearPopupHandler.onChangeTotalStarCount += OnClearedTarget;
+	}
+	
+	public override void EndTracking()
+	{
+		ClearPopupHandler.onChangeTotalStarCount -= OnClearedTarget;
+	}
+	
+	public override string GetProgress()
+	{
+		int starCount = DataContainer<Data.Root>.Data.TotalStarCount;
+		// Not clamped: 6000 stars shows 6000/4000.
+		return string.Format("{0}/{1}", starCount, TARGET_COUNT);
+	}
+
+	void OnAchieved()
+	{		
+		State = STATE.ACHIEVED;
+	}
+
+	/// <summary>
+	/// 클리어했을 때, 수집한 총 별 수와 함께 콜
+	/// </summary>
+	/// <param name="currentTotalStar">Current 총 stars.</param>
+	void OnClearedTarget(int currentTotalStar)
+	{
+		// The saved flag makes the grant and save happen once; later star changes are ignored.
+		if(!DataContainer<Data.Root>.Data.gameData.record.isCollect4000Stars)
+		{
+			// Reaching exactly 4000 counts.
+			if(currentTotalStar >= TARGET_COUNT)
+			{
+				State = STATE.ACHIEVED;
+				DataContainer<Data.Root>.Data.gameData.record.isCollect4000Stars = true;
+				// Saved immediately so the flag survives a quit right after the clear.
+				DataContainer<Data.Root>.Data.gameData.SaveContext();
+			}
+		}
+	}
+}

@@ -1,0 +1,33 @@
+using HCP.SimpleJSON;
+using UnityEngine.SceneManagement;
+
+namespace HCP.Requests
+{
+	public class LoadLevel : JobRequest
+	{
+		public string Name	{ get { return (string)Data["name"]; } }
+		public string Index	{ get { return (string)Data["index"]; } }
+		
+		public LoadLevel(JSONClass json)
+			: base(json)
+		{
+		}
+		
+		public override JobResponse Process()
+		{
+            // A non-empty name wins over the index.
+            if (!string.IsNullOrEmpty(this.Name))
+            {
+                SceneManager.LoadScene(this.Name);
+            }
+            else
+            {
+                // The index is a string, so the string overload treats it as a scene name or path,
+                // not a build index.
+                SceneManager.LoadScene(this.Index);
+            }
+
+            return new Responses.StringResponse();
+        }
+	}
+}
