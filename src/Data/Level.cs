@@ -1,0 +1,45 @@
+namespace Data
+{
+    /// <summary>
+    /// One level: its board (8-digit tile strings, see global Level) and the player's record of it.
+    /// </summary>
+    public class Level
+    {
+        public class Record
+        {
+            public int clearCount;
+            /// <summary>Whole seconds; 0 means no time yet.</summary>
+            public int bestTime;
+            public int earnedStar;
+            public bool isOpened;
+        }
+
+        public int index;
+        /// <summary>Time limit in seconds; 0 lets Level compute it from the tile count.</summary>
+        public int time;
+        public string[] tiles;
+        public string author;
+        public Record record = new Record();
+
+        // PlayerPrefs key of the record; null for a level that is not stored on its own (a saved game).
+        string key;
+
+        internal void LoadContext(string key)
+        {
+            this.key = key;
+            Record stored = Prefs.Read<Record>(key);
+            if (stored != null)
+            {
+                record = stored;
+            }
+        }
+
+        public void SaveContext()
+        {
+            if (key != null)
+            {
+                Prefs.Write(key, record);
+            }
+        }
+    }
+}

@@ -1,0 +1,30 @@
+// Stand-in for 2D Toolkit's tk2dBaseSprite (outside code).
+using UnityEngine;
+
+public abstract class tk2dBaseSprite : MonoBehaviour
+{
+    static readonly tk2dSpriteCollectionData defaultCollection = new tk2dSpriteCollectionData();
+    int id;
+
+    public Color color { get; set; } = Color.white;
+    public Vector3 scale { get; set; } = Vector3.one;
+    public tk2dSpriteCollectionData Collection { get; set; }
+    public string spriteName { get; private set; } = "";
+
+    tk2dSpriteCollectionData Ids => Collection ?? defaultCollection;
+
+    public int spriteId { get => id; set => SetSprite(value); }
+
+    public bool SetSprite(string name)
+    {
+        id = Ids.GetSpriteIdByName(name);
+        spriteName = name;
+        return true;
+    }
+
+    public void SetSprite(int newSpriteId)
+    {
+        id = newSpriteId;
+        spriteName = Ids.NameOf(newSpriteId) ?? newSpriteId.ToString();
+    }
+}

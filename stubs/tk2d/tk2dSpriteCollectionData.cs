@@ -1,0 +1,18 @@
+// Stand-in for 2D Toolkit's tk2dSpriteCollectionData (outside code).
+using System.Collections.Generic;
+
+public class tk2dSpriteCollectionData : UnityEngine.Object
+{
+    readonly List<string> names = new List<string>();
+    public string spriteCollectionName = "";
+
+    public int GetSpriteIdByName(string name)
+    {
+        int id = names.IndexOf(name);
+        if (id >= 0) return id;
+        names.Add(name);
+        return names.Count - 1;
+    }
+
+    internal string NameOf(int id) => id >= 0 && id < names.Count ? names[id] : null;
+}
