@@ -95,11 +95,11 @@ public static class Program
     }
 
     /// <summary>
-    /// The object that gets what a screen button sends: the scene.
+    /// The object that gets what a screen button sends: the top popup, else the scene.
     /// </summary>
     private static GameObject Top()
     {
-        return Scene.CurrentScene();
+        return Scene.CurrentPopup() ?? Scene.CurrentScene();
     }
 
     /// <summary>
@@ -138,6 +138,11 @@ public static class Program
     {
         StringBuilder text = new StringBuilder();
         Describe(Scene.CurrentScene().transform, 0, text);
+        if (Scene.CurrentPopup() != null)
+        {
+            text.Append("popup: ");
+            Describe(Scene.CurrentPopup().transform, 0, text);
+        }
         Console.Write(text.ToString());
     }
 

@@ -6,15 +6,12 @@ using UnityEngine;
 using PriveLio;
 
 using PriveLio.Diagnostics;
-using PriveLio.Audio;
 
 using Holoville.HOTween;
+using Holoville.HOTween.Plugins;
 
-using PriveLio.Context;
 
-using MahjongSolitaire;
 
-using JetBrains.Annotations;
 
 
 /// <summary>
@@ -160,6 +157,7 @@ public class ClearPopupHandler : MonoBehaviour, IPopupWnd, IHandlerBase
 				currentLevelData.record.bestTime = (int)clearTime;
 				currentLevelData.SaveContext();
 			}
+			bestTimeText.text = CommonFunc.FloatToTimeFormat(bestTime);
 
 			mileStoneText.text = CommonFunc.FloatToTimeFormat(currentLevel.TimeMileStone);
 			// The second milestone is 20% looser. For example, a 100 s milestone shows 120 s.
@@ -213,9 +211,12 @@ public class ClearPopupHandler : MonoBehaviour, IPopupWnd, IHandlerBase
 
 			Scene.ShowPopup("PackageClearPopup", false);
 		}
-		else
+		else if (IsPossibleToShowRate())
 		{
-			IsPossibleToShowRate();
+			Director.isRatePopupOpened = true;
+			DataContainer<Data.Root>.Data.gameData.record.rateDate = DateTime.Now.ToString("o");
+			DataContainer<Data.Root>.Data.gameData.SaveContext();
+			Scene.ShowPopup("HavingFunPopup", null, OnCloseHavingFunPopup);
 		}
 
 		// buttons[0] and buttons[1] are swapped according to video ad availability. After a

@@ -6,11 +6,23 @@ using UnityEngine;
 /// </summary>
 public class Director : MonoBehaviour
 {
+    /// <summary>
+    /// The factor a watched video multiplies a clear's coins by.
+    /// </summary>
+    public const int GAIN_REWARD_FACTOR = 2;
+
+    /// <summary>
+    /// Set once the rate prompt has been offered in this run, so it is offered once a run.
+    /// </summary>
+    public static bool isRatePopupOpened;
+
     private void Awake()
     {
         DontDestroyOnLoad(gameObject);
 
+        BMPlatform.Init();
         DataContainer<Data.Root>.Load();
+        BMSound.Instance.Initialize();
 
         Scene.ChangeTo("MainScene", null);
     }

@@ -1,6 +1,5 @@
 using UnityEngine;
 using PriveLio.Diagnostics;
-using PriveLio.GameObjectIndicator;
 
 public class HavingFunPopupHandler : MonoBehaviour, IPopupWnd
 {

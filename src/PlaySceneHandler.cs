@@ -5,11 +5,12 @@ using UnityEngine;
 /// Plays one board: shows a tile object per tile, matches two tapped free tiles of the same face,
 /// counts the play time against the level's milestones, and saves the board when left mid-game.
 /// Opened with object[] { pack, level, isDaily } for a new board, or with the saved Data.Level to
-/// resume the saved game.
+/// resume the saved game. A won board pays ten coins a star through ClearPopup.
 /// </summary>
 public class PlaySceneHandler : MonoBehaviour, IGameScene, IMahjongInterface
 {
     public static System.Action<Level> onClearedLevel;
+    public static int wouldReward;
 
     [SerializeField]
     private GameObject board;
@@ -27,6 +28,8 @@ public class PlaySceneHandler : MonoBehaviour, IGameScene, IMahjongInterface
     private tk2dSprite star3;
     [SerializeField]
     private tk2dTextMesh resultText;
+    [SerializeField]
+    private PlayOverlayHandler overlay;
 
     private Mahjong mahjong;
     private bool isDaily;
@@ -59,6 +62,7 @@ public class PlaySceneHandler : MonoBehaviour, IGameScene, IMahjongInterface
         goalText.text = CommonFunc.FloatToTimeFormat(mahjong.CurrentLevel.TimeMileStone);
         OnStarCountChanged(mahjong.CurrentLevel.BrightStarCount);
         UpdateTime();
+        overlay.GetCoinUI.InvalidateCoinCount();
     }
 
     public void OnLeaveScene()
@@ -225,16 +229,44 @@ public class PlaySceneHandler : MonoBehaviour, IGameScene, IMahjongInterface
         tileObjects[pos2].SetActive(false);
     }
 
+    /// <summary>
+    /// A win opens ClearPopup, which counts the clear, and then tells the quests.
+    /// </summary>
     public void OnGameOver(bool isWin)
     {
-        resultText.gameObject.SetActive(true);
         if (isWin)
         {
-            resultText.text = "CLEAR";
+            wouldReward = 10 * mahjong.CurrentLevel.BrightStarCount;
+            Scene.ShowPopup("ClearPopup", new object[] { mahjong.PlayTime, mahjong.CurrentLevel, mahjong.HintUsed, mahjong.ShuffleUsed, mahjong.ResurgenceUsed }, OnCloseClearPopup);
+
+            if (onClearedLevel != null)
+            {
+                onClearedLevel(mahjong.CurrentLevel);
+            }
+            return;
         }
-        else
+
+        resultText.gameObject.SetActive(true);
+        resultText.text = mahjong.State == Mahjong.GameState.STUCK ? "STUCK" : "NO MORE MOVES";
+    }
+
+    /// <summary>
+    /// Next plays the following level, Replay the same one again; Exit and Clear go back.
+    /// </summary>
+    private void OnCloseClearPopup(object result)
+    {
+        Level level = mahjong.CurrentLevel;
+        switch ((string)result)
         {
-            resultText.text = mahjong.State == Mahjong.GameState.STUCK ? "STUCK" : "NO MORE MOVES";
+            case "Next":
+                Scene.ChangeTo("PlayScene", new object[] { level.PackNumber, level.LevelNumber + 1, false });
+                break;
+            case "Replay":
+                Scene.ChangeTo("PlayScene", new object[] { level.PackNumber, level.LevelNumber, false });
+                break;
+            default:
+                Scene.Back(null);
+                break;
         }
     }
 

@@ -4,21 +4,38 @@ using UnityEngine.SceneManagement;
 
 /// <summary>
 /// Opens one scene at a time by name and keeps the scenes it came from, so Back returns to the
-/// previous one. The back key reaches the current scene's OnEscape.
+/// previous one; popups open over it by name, the last one on top, and report their result to
+/// the callback they were opened with. The back key reaches the top popup's OnEscape, or the
+/// scene's when none is open.
 /// </summary>
 public static class Scene
 {
+    private class Popup
+    {
+        public GameObject root;
+        public System.Action<object> onClose;
+    }
+
     private static GameObject current;
     private static Stack<string> history = new Stack<string>();
+    private static List<Popup> popups = new List<Popup>();
 
     public static GameObject CurrentScene()
     {
         return current;
     }
 
+    /// <summary>
+    /// Opening the scene that is already open does not add it to the way back; the first scene
+    /// starts the way back anew.
+    /// </summary>
     public static void ChangeTo(string name, object param)
     {
-        if (current != null)
+        if (current == null)
+        {
+            history.Clear();
+        }
+        else if (current.name != name)
         {
             history.Push(current.name);
         }
@@ -34,12 +51,64 @@ public static class Scene
         }
     }
 
+    public static void ShowPopup(string name, object param = null, System.Action<object> onClose = null)
+    {
+        Popup popup = new Popup();
+        popup.root = Object.Instantiate(Resources.Load(name) as GameObject);
+        popup.root.name = name;
+        popup.onClose = onClose;
+        popups.Add(popup);
+
+        IPopupWnd wnd = popup.root.GetComponent<IPopupWnd>();
+        if (wnd != null)
+        {
+            wnd.DoDataExchange();
+            wnd.OnEnterPopup(param);
+        }
+    }
+
+    public static void ClosePopup(string name, object result = null)
+    {
+        Popup popup = popups.FindLast(p => p.root.name == name);
+        if (popup == null)
+        {
+            return;
+        }
+
+        popups.Remove(popup);
+        IPopupWnd wnd = popup.root.GetComponent<IPopupWnd>();
+        if (wnd != null)
+        {
+            wnd.OnLeavePopup();
+        }
+        popup.root.SetActive(false);
+        Object.Destroy(popup.root);
+
+        if (popup.onClose != null)
+        {
+            popup.onClose(result);
+        }
+    }
+
+    public static GameObject CurrentPopup()
+    {
+        return popups.Count > 0 ? popups[popups.Count - 1].root : null;
+    }
+
+    public static bool IsPopupOpen(string name)
+    {
+        return popups.Exists(p => p.root.name == name);
+    }
+
     /// <summary>
-    /// Sends the message to the scene's or an open popup's handler of type T, where there is one.
+    /// Sends the message to the handler of type T of the scene or of an open popup, where there
+    /// is one.
     /// </summary>
     public static void SendMessage<T>(string method, object value = null, SendMessageOptions options = SendMessageOptions.DontRequireReceiver) where T : Component
     {
-        T target = current != null ? current.GetComponent<T>() : null;
+        List<GameObject> roots = popups.ConvertAll(p => p.root);
+        roots.Add(current);
+        GameObject target = roots.Find(r => r != null && r.GetComponent<T>() != null);
         if (target != null)
         {
             target.SendMessage(method, value, options);
@@ -48,17 +117,31 @@ public static class Scene
 
     public static void Escape()
     {
-        if (current != null)
+        GameObject top = popups.Count > 0 ? CurrentPopup() : current;
+        if (top != null)
         {
-            current.SendMessage("OnEscape", SendMessageOptions.DontRequireReceiver);
+            top.SendMessage("OnEscape", SendMessageOptions.DontRequireReceiver);
         }
     }
 
+    /// <summary>
+    /// Popups still open are closed without their callbacks.
+    /// </summary>
     private static void Open(string name, object param)
     {
+        foreach (Popup popup in popups)
+        {
+            Object.Destroy(popup.root);
+        }
+        popups.Clear();
+
         if (current != null)
         {
-            current.GetComponent<IGameScene>().OnLeaveScene();
+            IGameScene leaving = current.GetComponent<IGameScene>();
+            if (leaving != null)
+            {
+                leaving.OnLeaveScene();
+            }
             current.SetActive(false);
             Object.Destroy(current);
         }

@@ -25,6 +25,7 @@ public static class GameRun
     public static void Restart()
     {
         Host.Reset();
+        Director.isRatePopupOpened = false;
         new GameObject("Director").AddComponent<Director>();
         Host.Frame();
     }
@@ -56,6 +57,27 @@ public static class GameRun
         Tile[] pair = game.GetMatchablePair();
         Tap(pair[0]);
         Tap(pair[1]);
+    }
+
+    public static void Win(Mahjong game)
+    {
+        while (game.State == Mahjong.GameState.PLAY)
+        {
+            MatchFreePair(game);
+        }
+    }
+
+    /// <summary>
+    /// Marks levels cleared in the saved data, as earlier play would have.
+    /// </summary>
+    public static void MarkCleared(int pack, params int[] levels)
+    {
+        foreach (int level in levels)
+        {
+            Data.Level data = Data.Root.Data.packages[pack].levels[level];
+            data.record.clearCount = 1;
+            data.SaveContext();
+        }
     }
 
     public static List<Tile> Remaining(Mahjong game)

@@ -35,6 +35,6 @@ namespace UnityEngine
 
     public class AudioClip : Object
     {
-        public float length { get; internal set; }
+        public float length { get; internal set; } = 1f;
     }
 }

@@ -17,8 +17,18 @@ namespace UnityEngine
 
         internal static ScriptableObject CreateRaw(Type type) => (ScriptableObject)Activator.CreateInstance(type, true);
 
+        static readonly System.Collections.Generic.List<ScriptableObject> live = new System.Collections.Generic.List<ScriptableObject>();
+
+        // A restart of the player drops every asset it had made.
+        internal static void DestroyAll()
+        {
+            foreach (var so in live) so.destroyed = true;
+            live.Clear();
+        }
+
         internal static void Created(ScriptableObject so)
         {
+            live.Add(so);
             World.Call(so, "Awake");
             World.Call(so, "OnEnable");
         }

@@ -256,6 +256,7 @@ namespace UnityEngine
                 catch (Exception e) { Debug.LogException(e); }
             }
             roots.Clear();
+            ScriptableObject.DestroyAll();
             pendingDestroy.Clear();
             timedDestroy.Clear();
             Scheduler.Clear();

@@ -1,0 +1,25 @@
+/// <summary>
+/// The game's way to its sounds: effects and music by clip name, played through BMSound.
+/// </summary>
+public static class BMSoundHelper
+{
+    public static void Play(string clipName, bool loop = false, float pitch = 1f)
+    {
+        BMSound.Instance.Play(clipName, 1f, loop, pitch);
+    }
+
+    public static void PlayBGM(string clipName, int channel = 0, bool loop = true, bool useFade = true)
+    {
+        BMSound.Instance.PlayBGM(clipName, 1f, channel, loop, useFade);
+    }
+
+    public static void StopBGM(int channel = 0, bool fadeOut = true, float fadeSeconds = 0.5f)
+    {
+        BMSound.Instance.StopBGM(channel, fadeOut, fadeSeconds);
+    }
+
+    public static bool IsPlaying(string clipName)
+    {
+        return BMSound.Instance.IsPlaying(clipName);
+    }
+}

@@ -1,0 +1,6 @@
+/// <summary>
+/// Tells the player a package is cleared (see QuestionPopupHandler).
+/// </summary>
+public class PackageClearPopupHandler : QuestionPopupHandler
+{
+}

@@ -1,0 +1,30 @@
+using UnityEngine;
+
+/// <summary>
+/// The overlay over the play scene that holds its coin counter.
+/// </summary>
+public class PlayOverlayHandler : MonoBehaviour
+{
+    public static PlayOverlayHandler Instance { get; private set; }
+
+    [SerializeField]
+    private CoinUIControl coinUI;
+
+    public CoinUIControl GetCoinUI
+    {
+        get { return coinUI; }
+    }
+
+    private void Awake()
+    {
+        Instance = this;
+    }
+
+    private void OnDestroy()
+    {
+        if (Instance == this)
+        {
+            Instance = null;
+        }
+    }
+}

@@ -1,0 +1,6 @@
+/// <summary>
+/// Asks for a rating (see QuestionPopupHandler).
+/// </summary>
+public class RatePopupHandler : QuestionPopupHandler
+{
+}
