@@ -1,8 +1,5 @@
 using PriveLio;
 using PriveLio.Diagnostics;
-using PriveLio.Extension;
-using Engine;
-using I2.Loc;
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -509,6 +506,22 @@ public class DailySceneHandler : MonoBehaviour, IGameScene, IHandlerBase, IScrol
 		// clicked, because their collider is disabled.
 		Director.isDailyAd = !cleared && !playing;
 
+		// Over a saved game NewBoardPopup asks first (its video button serves the days that need
+		// one); Yes drops the saved game and starts the day, No keeps it.
+		if (DataContainer<Data.Root>.Data.gameData.record.savedLevel != null)
+		{
+			Scene.ShowPopup("NewBoardPopup", true, (yes) =>
+			{
+				if ((bool)yes)
+				{
+					DataContainer<Data.Root>.Data.gameData.DeleteSavedGame();
+					TJGameInfo(currentSelected.PackIndex + 1, currentSelected.Index + 1);
+					Scene.ChangeTo("PlayScene", new object[] { currentSelected.PackIndex, currentSelected.Index, true });
+				}
+			});
+			return;
+		}
+
 		// When no ad is ready, SetStartBtnWithDay hides the start button for such days, so the
 		// else branch serves today or cleared days.
 		if (!playing && !cleared && SDKManager.IsAdReady("add_energy_mfzs"))
@@ -519,20 +532,18 @@ public class DailySceneHandler : MonoBehaviour, IGameScene, IHandlerBase, IScrol
 			{ 
 				if (success)
 				{
-					Scene.ChangeTo("PlayScene", new object[] { currentSelected.PackIndex, currentSelected.Index, true });
-
 					// Analytics takes 1-based numbers. Example: pack index 0 and day index 4 give
 					// "DailyLevel_1_5".
 					TJGameInfo(currentSelected.PackIndex + 1, currentSelected.Index + 1);
+					Scene.ChangeTo("PlayScene", new object[] { currentSelected.PackIndex, currentSelected.Index, true });
 
 				}
 			});
 		}
 		else
 		{
-			Scene.ChangeTo("PlayScene", new object[] { currentSelected.PackIndex, currentSelected.Index, true });
-
 			TJGameInfo(currentSelected.PackIndex + 1, currentSelected.Index + 1);
+			Scene.ChangeTo("PlayScene", new object[] { currentSelected.PackIndex, currentSelected.Index, true });
 		}
 	}
 
@@ -725,7 +736,7 @@ public class DayItem : BMRecycler
 
     }
 
-	private void SetClearState(Level level, DayState state)
+	private void SetClearState(Data.Level level, DayState state)
 	{
 		Debugger.Assert(level != null, "DayItem.SetClearState - level is null");
 

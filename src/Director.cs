@@ -16,6 +16,11 @@ public class Director : MonoBehaviour
     /// </summary>
     public static bool isRatePopupOpened;
 
+    /// <summary>
+    /// Set when the daily board about to start needs a rewarded video (a past day not cleared).
+    /// </summary>
+    public static bool isDailyAd;
+
     private void Awake()
     {
         DontDestroyOnLoad(gameObject);

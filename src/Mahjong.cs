@@ -297,11 +297,11 @@ public class Mahjong : ITileListener
     }
 
     /// <summary>
-    /// Tutorial hints are not reported; the reported level number is one-based.
+    /// Tutorial and daily hints are not reported; the reported level number is one-based.
     /// </summary>
     private void HintUseTj(bool isTutorial)
     {
-        if (isTutorial) return;
+        if (isTutorial || isDaily) return;
 
         string evName = "NORMAL_" + DataContainer<Data.Root>.Data.packages[currentLevel.PackNumber].display;
         var attr = new System.Collections.Generic.Dictionary<string, string> { { "hit", (currentLevel.LevelNumber + 1).ToString() } };

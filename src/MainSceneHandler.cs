@@ -2,7 +2,7 @@ using UnityEngine;
 
 /// <summary>
 /// The first scene: Play continues the saved game, or starts the first level of the first
-/// package that is open and not cleared yet.
+/// package that is open and not cleared yet; Daily opens the daily challenge.
 /// </summary>
 public class MainSceneHandler : MonoBehaviour, IGameScene
 {
@@ -14,17 +14,39 @@ public class MainSceneHandler : MonoBehaviour, IGameScene
     {
     }
 
+    /// <summary>
+    /// Over a saved game BoardContinuePopup asks first: Continue resumes it, New drops it and
+    /// starts the board, Cancel stays.
+    /// </summary>
     private void OnClickPlay()
     {
+        Data.Level[] levels = DataContainer<Data.Root>.Data.packages[0].levels;
+        int level = System.Array.FindIndex(levels, l => l.record.isOpened && l.record.clearCount == 0);
+        object board = new object[] { 0, level < 0 ? 0 : level, false };
+
         Data.Level saved = DataContainer<Data.Root>.Data.gameData.record.savedLevel;
         if (saved != null)
         {
-            Scene.ChangeTo("PlayScene", saved);
+            Scene.ShowPopup("BoardContinuePopup", null, result =>
+            {
+                if ((string)result == "Continue")
+                {
+                    Scene.ChangeTo("PlayScene", saved);
+                }
+                else if ((string)result == "New")
+                {
+                    DataContainer<Data.Root>.Data.gameData.DeleteSavedGame();
+                    Scene.ChangeTo("PlayScene", board);
+                }
+            });
             return;
         }
 
-        Data.Level[] levels = DataContainer<Data.Root>.Data.packages[0].levels;
-        int level = System.Array.FindIndex(levels, l => l.record.isOpened && l.record.clearCount == 0);
-        Scene.ChangeTo("PlayScene", new object[] { 0, level < 0 ? 0 : level, false });
+        Scene.ChangeTo("PlayScene", board);
+    }
+
+    private void OnClickDaily()
+    {
+        Scene.ChangeTo("DailyScene", new object[] { DailySceneHandler.PrevScene.NORMAL });
     }
 }

@@ -1,5 +1,5 @@
 using UnityEngine;
-using PriveLio.Context;
+using PriveLio.Promotion;
 
 public class NewBoardPopupHandler : MonoBehaviour, IPopupWnd
 {

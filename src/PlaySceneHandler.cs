@@ -5,7 +5,8 @@ using UnityEngine;
 /// Plays one board: shows a tile object per tile, matches two tapped free tiles of the same face,
 /// counts the play time against the level's milestones, and saves the board when left mid-game.
 /// Opened with object[] { pack, level, isDaily } for a new board, or with the saved Data.Level to
-/// resume the saved game. A won board pays ten coins a star through ClearPopup.
+/// resume the saved game. A won board pays ten coins a star through ClearPopup; a daily board is
+/// not saved, and goes back to the calendar when won or left.
 /// </summary>
 public class PlaySceneHandler : MonoBehaviour, IGameScene, IMahjongInterface
 {
@@ -120,7 +121,21 @@ public class PlaySceneHandler : MonoBehaviour, IGameScene, IMahjongInterface
 
     private void OnEscape()
     {
+        if (isDaily)
+        {
+            BackToDaily();
+            return;
+        }
         Scene.Back(null);
+    }
+
+    /// <summary>
+    /// A daily board goes back to its day in the calendar.
+    /// </summary>
+    private void BackToDaily()
+    {
+        Level level = mahjong.CurrentLevel;
+        Scene.ChangeTo("DailyScene", new object[] { DailySceneHandler.PrevScene.PLAY, level.PackNumber, level.LevelNumber });
     }
 
     /// <summary>
@@ -230,10 +245,17 @@ public class PlaySceneHandler : MonoBehaviour, IGameScene, IMahjongInterface
     }
 
     /// <summary>
-    /// A win opens ClearPopup, which counts the clear, and then tells the quests.
+    /// A win opens ClearPopup, which counts the clear, and then tells the quests; a won daily board
+    /// is counted in its daily pack and goes back to the calendar.
     /// </summary>
     public void OnGameOver(bool isWin)
     {
+        if (isWin && isDaily)
+        {
+            DataContainer<Data.Root>.Data.dailyPacks[mahjong.CurrentLevel.PackNumber].Clear(mahjong.CurrentLevel.LevelNumber, CommonFunc.Today);
+            BackToDaily();
+            return;
+        }
         if (isWin)
         {
             wouldReward = 10 * mahjong.CurrentLevel.BrightStarCount;

@@ -121,6 +121,7 @@ public class PlayTests
         Scene.ChangeTo("MainScene", null);
         GameRun.Restart();
         Scene.CurrentScene().SendMessage("OnClickPlay");
+        Scene.CurrentPopup().SendMessage("OnClickYes");
         Mahjong resumed = Scene.CurrentScene().GetComponent<PlaySceneHandler>().Game;
 
         Assert.Equal(tiles.OrderBy(s => s), resumed.TileToString().OrderBy(s => s));

@@ -21,6 +21,11 @@ namespace Obdatec
         /// </summary>
         public static List<Event> events = new List<Event>();
 
+        /// <summary>
+        /// The one instance, the same that MonoSingleton hands out.
+        /// </summary>
+        public static TjManager Instance => (TjManager)Extend.MonoSingleton<TjManager, TjBase>.Instance;
+
         public override void TJCustomEvent(string eventName, Dictionary<string, string> attributes)
         {
             events.Add(new Event { name = eventName, attributes = attributes });
