@@ -2,12 +2,19 @@ using System;
 using System.Collections.Generic;
 using System.Globalization;
 using System.Text;
+using GooglePlayGames;
+using GooglePlayGames.BasicApi;
+using GooglePlayGames.BasicApi.Multiplayer;
+using PriveLio.MultiPlayer;
+using PriveLio.MultiPlayer.GPGS;
+using PriveLio.SocialAPI;
 using UnityEngine;
 
 /// <summary>
 /// The host: plays the engine's and the device's part. It creates the Director, runs frames,
 /// and reads one command a line from standard input (see the README):
 ///   wait SECONDS | frame [N] | tap NAME | send METHOD [ARG] | back | scene NAME [ARGS…] | print | quit
+/// and, for parts nothing in the game calls yet: match | signin | facebook post TEXT / login / permit / done / fail / refuse
 /// </summary>
 public static class Program
 {
@@ -76,6 +83,15 @@ public static class Program
             case "print":
                 Print();
                 break;
+            case "match":
+                PlayMatch();
+                break;
+            case "signin":
+                SignIn();
+                break;
+            case "facebook":
+                Facebook(words);
+                break;
             case "quit":
                 return false;
             default:
@@ -83,6 +99,100 @@ public static class Program
                 break;
         }
         return true;
+    }
+
+    /// <summary>
+    /// A match against the game service's second endpoint, played here: open, ready both sides,
+    /// a message each way, fin, a rematch both answer yes to, then the rival leaves.
+    /// </summary>
+    private static void PlayMatch()
+    {
+        PlayGamesPlatform.InitializeInstance(new PlayGamesClientConfiguration.Builder().Build());
+        Match.SetActive(new MatchGPGS101());
+        RoomPeer rival = new RoomPeer("p_2", "rival");
+        rival.JoinQuickGame(0);
+        Action<object> recv = m => Console.WriteLine("recv: " + m);
+        Action<object> fin = m => Console.WriteLine("fin: " + m + ", state " + MatchImplBase.State);
+        Action<bool> close = opponent => Console.WriteLine("close: by opponent " + opponent + ", open " + Match.IsOpen);
+        Match.OnRecv += recv;
+        Match.OnFin += fin;
+        Match.OnClose += close;
+
+        Match.Open(0, ok => Console.WriteLine("open: " + ok + ", master " + Match.IsMaster));
+        Match.Ready("me", "ready", (opponent, m) => Console.WriteLine("ready: opponent " + opponent.userData + " says " + m + ", state " + MatchImplBase.State));
+        RivalGot(rival);
+        rival.Send(MatchImplBase.ObjectToByteArray((byte)PACKET.READY, new MatchImplBase.ReadyPacket { userData = "rival", message = "go" }));
+        Match.Send("my move");
+        RivalGot(rival);
+        rival.Send(MatchImplBase.ObjectToByteArray((byte)PACKET.MSG, "your move"));
+        Match.Fin("me won");
+        RivalGot(rival);
+        Match.ReMatch(true, again => Console.WriteLine("rematch: " + again + ", state " + MatchImplBase.State));
+        RivalGot(rival);
+        rival.Send(MatchImplBase.ObjectToByteArray((byte)PACKET.REMATCH, 1));
+        rival.Leave();
+
+        Match.OnRecv -= recv;
+        Match.OnFin -= fin;
+        Match.OnClose -= close;
+    }
+
+    private static void RivalGot(RoomPeer rival)
+    {
+        byte[] data = rival.Received[rival.Received.Count - 1];
+        object msg = MatchImplBase.ByteArrayToObject(data, 1);
+        MatchImplBase.ReadyPacket ready = msg as MatchImplBase.ReadyPacket;
+        Console.WriteLine("rival got " + (PACKET)data[0] + ": " + (ready != null ? ready.userData + " says " + ready.message : msg));
+    }
+
+    /// <summary>
+    /// The social platform as the first scene sets it up (Play Games chosen), then a sign-in and
+    /// the frame after it, when the player's stats go to analytics.
+    /// </summary>
+    private static void SignIn()
+    {
+        SocialPlatformContext social = PriveLio.Context.SocialPlatformBase;
+        if (social == null)
+        {
+            GameObject go = new GameObject("SocialPlatformContext");
+            go.SetActive(false);
+            social = go.AddComponent<SocialPlatformContext>();
+            social.platform = SocialPlatformContext.PlatformID.GooglePlayGames;
+            go.SetActive(true);
+            Console.WriteLine("signed in silently: " + Social.localUser.authenticated);
+        }
+        social.Authenticate(ok => Console.WriteLine("sign-in: " + ok + " as " + Social.localUser.id));
+        Host.Frame();
+        Wb.TjManager.Call sent = Wb.TjManager.calls[Wb.TjManager.calls.Count - 1];
+        Console.WriteLine("analytics: " + sent.id + " " + string.Join(" ", sent.attributes));
+    }
+
+    /// <summary>
+    /// `facebook post TEXT` posts as the game would; the other words are the Facebook app's
+    /// answers: login (session opened), permit (publish permission), done / fail (the post),
+    /// refuse (login failed).
+    /// </summary>
+    private static void Facebook(string[] words)
+    {
+        switch (words[1])
+        {
+            case "post":
+                Boaster.FacebookPost(string.Join(" ", words, 2, words.Length - 2), null, ok => Console.WriteLine("post: " + ok));
+                break;
+            case "login":
+                FacebookManager.sessionOpened();
+                break;
+            case "permit":
+                FacebookManager.reauthorizationSucceeded();
+                break;
+            case "done":
+            case "fail":
+                FacebookManager.facebookComposerCompleted(words[1] == "done");
+                break;
+            case "refuse":
+                FacebookManager.loginFailed("refused");
+                break;
+        }
     }
 
     private static object Parse(string word)

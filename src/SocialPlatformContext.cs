@@ -1,6 +1,5 @@
 using PriveLio;
 using PriveLio.Diagnostics;
-using PriveLio.Store;
 using UnityEngine;
 using System.Collections.Generic;
 
@@ -96,6 +95,7 @@ public class SocialPlatformContext : MonoBehaviour {
 				if (GpgsEnableSavedGames)
 					config.EnableSavedGames();
 				PlayGamesPlatform.InitializeInstance(config.Build());
+				PlayGamesPlatform.Activate();
 				break;
 
 			default:

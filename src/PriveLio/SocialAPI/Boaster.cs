@@ -25,6 +25,26 @@ namespace PriveLio.SocialAPI
         private static bool fbCancel = false;
         private static bool fbDone = false;
         private static List<string> permissions = null;
+        private static bool loginDone = false;
+        private static bool reauthDone = false;
+
+        /// <summary>
+        /// Hooks the handlers below to the Facebook plugin's events; a session or permission
+        /// granted ends the login waits.
+        /// </summary>
+        static Boaster()
+        {
+            FacebookManager.sessionOpenedEvent += () => loginDone = true;
+            FacebookManager.reauthorizationSucceededEvent += () => reauthDone = true;
+            FacebookManager.loginFailedEvent += facebookLoginFailed;
+            FacebookManager.reauthorizationFailedEvent += facebookReauthorizationFailed;
+            FacebookManager.dialogFailedEvent += facebookDialogFailed;
+            FacebookManager.facebookComposerCompletedEvent += facebookComposerCompleted;
+            FacebookManager.dialogCompletedWithUrlEvent += facebookDialogCompletedWithUrl;
+            FacebookManager.graphRequestCompletedEvent += facebookGraphRequestCompleted;
+            FacebookManager.graphRequestFailedEvent += facebookGraphRequestFailed;
+        }
+
         /// <summary>
         /// Every Facebook coroutine shares these flags, so only one request should be waiting at a
         /// time. Each coroutine resets fbCancel and fbDone before it waits, and the event handlers
@@ -90,15 +110,15 @@ namespace PriveLio.SocialAPI
 
             if (!isPermissionExist("publish_actions"))
             {
-                bool reauthDone = false;
+                reauthDone = false;
                 Platform.SetRecoverPoint("fb");
-                bool loginDone = false;
-                while (!loginDone)
+                loginDone = false;
+                while (!loginDone && !fbCancel)
                     yield return 0;
 
                 List<string> publishPermissions = new List<string>();
                 publishPermissions.Add("publish_actions");
-                while (!reauthDone)
+                while (!reauthDone && !fbCancel)
                     yield return 0;
 
                 // Login or reauthorization failure handlers set fbCancel. fbInit is still false

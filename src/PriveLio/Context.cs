@@ -1,0 +1,12 @@
+namespace PriveLio
+{
+    /// <summary>
+    /// The game's shared services, registered by their owners as they start.
+    /// </summary>
+    public class Context
+    {
+        // ---- the social platform (issue 9) ----
+        public static SocialPlatformContext SocialPlatformBase;
+        // ---- end of the social platform (issue 9) ----
+    }
+}
