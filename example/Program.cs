@@ -3,11 +3,13 @@ using System.Collections.Generic;
 using System.Globalization;
 using System.Text;
 using UnityEngine;
+using PriveLio.Promotion;
 
 /// <summary>
 /// The host: plays the engine's and the device's part. It creates the Director, runs frames,
 /// and reads one command a line from standard input (see the README):
 ///   wait SECONDS | frame [N] | tap NAME | send METHOD [ARG] | back | scene NAME [ARGS…] | print | quit
+///   | video (the rewarded video, as the store's video row asks for it)
 /// </summary>
 public static class Program
 {
@@ -45,6 +47,11 @@ public static class Program
 
     private static bool Run(string[] words)
     {
+        if (Scene.LockMessage != null && (words[0] == "tap" || words[0] == "send"))
+        {
+            Console.WriteLine("locked: " + Scene.LockMessage);
+            return true;
+        }
         switch (words[0])
         {
             case "wait":
@@ -72,6 +79,18 @@ public static class Program
                     args[i] = Parse(words[i + 2]);
                 }
                 Scene.ChangeTo(words[1], args.Length > 0 ? args : null);
+                break;
+            case "video":
+                if (!AdManager.IsPossibleToShowVideo())
+                {
+                    Console.WriteLine("no video ready");
+                    break;
+                }
+                AdManager.ShowVideo("videoReward", (watched) =>
+                {
+                    Console.WriteLine("video watched: " + watched);
+                    AdManager.SkipInterstitial(30f);
+                });
                 break;
             case "print":
                 Print();

@@ -19,7 +19,7 @@ public class CrossPromotionManagerV2 : MonoBehaviour
         {
             if (instance == null)
             {
-                instance = new GameObject("CrossPromotionManagerV2").AddComponent<CrossPromotionManagerV2>();
+                instance = (Instantiate(Resources.Load("CrossPromotionManagerV2")) as GameObject).GetComponent<CrossPromotionManagerV2>();
                 DontDestroyOnLoad(instance.gameObject);
             }
             return instance;
@@ -27,6 +27,12 @@ public class CrossPromotionManagerV2 : MonoBehaviour
     }
 
     public CP_State state = CP_State.HIDE;
+
+    /// <summary>
+    /// The cameras the main frame and the lineup of frames are seen through.
+    /// </summary>
+    public Camera cam_main;
+    public Camera cam_lineup;
 
     public void Hide()
     {

@@ -21,6 +21,18 @@ public static class DWATTHelper
             { "action", action }, { "label", label }, { "level", level.ToString() }, { "value", value.ToString() } });
     }
 
+    public static void logEvent(string category, string action, string zone, string network, PriveLio.Promotion.AdManager.AdType adType)
+    {
+        Send(category, new Dictionary<string, string> {
+            { "action", action }, { "zone", zone }, { "network", network }, { "adType", adType.ToString() } });
+    }
+
+    public static void logEvent(string category, string action, string zone, string network, PriveLio.Promotion.AdManager.AdType adType, float value)
+    {
+        Send(category, new Dictionary<string, string> {
+            { "action", action }, { "zone", zone }, { "network", network }, { "adType", adType.ToString() }, { "value", value.ToString() } });
+    }
+
     private static void Send(string id, Dictionary<string, string> attributes)
     {
         Wb.TjManager.Instance.TJCustomEvent(id, attributes);

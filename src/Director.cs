@@ -23,6 +23,7 @@ public class Director : MonoBehaviour
         BMPlatform.Init();
         DataContainer<Data.Root>.Load();
         BMSound.Instance.Initialize();
+        PriveLio.Promotion.AdManager.Initialize();
 
         Scene.ChangeTo("MainScene", null);
     }

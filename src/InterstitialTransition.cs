@@ -1,6 +1,6 @@
 using System.Collections;
 using PriveLio.Diagnostics;
-using PriveLio.Context;
+using PriveLio.Promotion;
 
 public class InterstitialTransition : Transition {
     private string sceneName;

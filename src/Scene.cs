@@ -1,12 +1,16 @@
+using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.SceneManagement;
+using PriveLio.Promotion;
 
 /// <summary>
 /// Opens one scene at a time by name and keeps the scenes it came from, so Back returns to the
 /// previous one; popups open over it by name, the last one on top, and report their result to
 /// the callback they were opened with. The back key reaches the top popup's OnEscape, or the
-/// scene's when none is open.
+/// scene's when none is open. A change runs through a transition when one is given, or through
+/// the interstitial one when the ad configuration asks for an interstitial on leaving the scene
+/// or entering the next; otherwise it is done at once. While locked, input is refused.
 /// </summary>
 public static class Scene
 {
@@ -19,6 +23,16 @@ public static class Scene
     private static GameObject current;
     private static Stack<string> history = new Stack<string>();
     private static List<Popup> popups = new List<Popup>();
+    private static Runner runner;
+
+    private const float TransitionSeconds = 0.3f;
+
+    /// <summary>
+    /// Runs the transitions' coroutines.
+    /// </summary>
+    private class Runner : MonoBehaviour
+    {
+    }
 
     public static GameObject CurrentScene()
     {
@@ -29,25 +43,26 @@ public static class Scene
     /// Opening the scene that is already open does not add it to the way back; the first scene
     /// starts the way back anew.
     /// </summary>
-    public static void ChangeTo(string name, object param)
+    public static void ChangeTo(string name, object param, Transition transition = null)
     {
         if (current == null)
         {
             history.Clear();
+            Unlock();
         }
         else if (current.name != name)
         {
             history.Push(current.name);
         }
 
-        Open(name, param);
+        Change(name, param, transition);
     }
 
     public static void Back(object param)
     {
         if (history.Count > 0)
         {
-            Open(history.Pop(), param);
+            Change(history.Pop(), param, null);
         }
     }
 
@@ -115,12 +130,80 @@ public static class Scene
         }
     }
 
+    /// <summary>
+    /// The message shown while input waits for something (a purchase), or null when not locked.
+    /// </summary>
+    public static string LockMessage { get; private set; }
+
+    public static void Lock(string message)
+    {
+        LockMessage = message;
+    }
+
+    public static void Unlock()
+    {
+        LockMessage = null;
+    }
+
     public static void Escape()
     {
+        if (LockMessage != null)
+        {
+            return;
+        }
         GameObject top = popups.Count > 0 ? CurrentPopup() : current;
         if (top != null)
         {
             top.SendMessage("OnEscape", SendMessageOptions.DontRequireReceiver);
+        }
+    }
+
+    private static void Change(string name, object param, Transition transition)
+    {
+        transition = transition ?? InterstitialOn(name);
+        if (transition == null)
+        {
+            Open(name, param);
+            return;
+        }
+        if (runner == null)
+        {
+            runner = new GameObject("[Scene]").AddComponent<Runner>();
+            Object.DontDestroyOnLoad(runner.gameObject);
+        }
+        runner.StartCoroutine(CoChange(name, param, transition));
+    }
+
+    private static Transition InterstitialOn(string name)
+    {
+        InterstitialTransition transition = new InterstitialTransition();
+        if (current != null && AdManager.IsPossibleToShowInterstitial(current.name, false))
+        {
+            transition.SetCond(current.name, false);
+        }
+        else if (AdManager.IsPossibleToShowInterstitial(name, true))
+        {
+            transition.SetCond(name, true);
+        }
+        else
+        {
+            return null;
+        }
+        return transition;
+    }
+
+    private static IEnumerator CoChange(string name, object param, Transition transition)
+    {
+        if (transition.needLock)
+        {
+            Lock(transition.Name);
+        }
+        yield return transition.CoTransitionOut(TransitionSeconds);
+        Open(name, param);
+        yield return transition.CoTransitionIn(TransitionSeconds);
+        if (transition.needLock)
+        {
+            Unlock();
         }
     }
 

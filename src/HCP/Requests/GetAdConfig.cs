@@ -1,4 +1,5 @@
 using HCP.SimpleJSON;
+using PriveLio.Promotion;
 using System.Collections.Generic;
 using System.Text;
 

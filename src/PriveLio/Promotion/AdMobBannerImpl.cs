@@ -76,11 +76,32 @@ namespace PriveLio.Promotion
 
         public override void Initialize()
         {
+            if (admob == null)
+            {
+                admob = new BannerView(adMobId, AdSize.SmartBanner, onBottom ? AdPosition.Bottom : AdPosition.Top);
+                admob.OnAdLoaded += (sender, args) =>
+                {
+                    status = Status.Loaded;
+                    if (admanagerCallback.OnAdLoad != null)
+                        admanagerCallback.OnAdLoad(true);
+                };
+                admob.OnAdFailedToLoad += (sender, args) =>
+                {
+                    status = Status.Init;
+                    if (admanagerCallback.OnAdLoad != null)
+                        admanagerCallback.OnAdLoad(false);
+                };
+            }
+            status = Status.Init;
         }
 
         public override void Load(Action<bool> callback = null)
         {
-
+            if (IsLoadable == false)
+                return;
+            admanagerCallback.OnAdLoad = callback;
+            status = Status.Loading;
+            admob.LoadAd(new AdRequest.Builder().Build());
         }
 
         public override void Show()
@@ -115,6 +136,12 @@ namespace PriveLio.Promotion
 
         public override void Destroy()
         {
+            if (admob == null)
+                return;
+            admob.Destroy();
+            admob = null;
+            visible = false;
+            status = Status.None;
         }
     }    // AdMobBannerImpl
 }

@@ -41,6 +41,7 @@ namespace PriveLio.Promotion
         public override void Initialize()
         {
             Debugger.Log("AdMobInterstitialImpl] OnInit()");         
+            status = Interstitial.Status.Init;
         }
 
         public override bool IsLoadedImpl()
@@ -56,11 +57,55 @@ namespace PriveLio.Promotion
 
         public override void Destroy()
         {
+            if (admob != null)
+                admob.Destroy();
+            admob = null;
+            status = Interstitial.Status.None;
         }
 
 
         public override void Load(Action<bool> adManagerLoadCallback = null)
         {
+            if (IsLoadable == false)
+                return;
+            if (adManagerLoadCallback != null)
+                admanagerCallback.OnAdLoad = adManagerLoadCallback;
+            // An AdMob interstitial shows once, so each load makes a new one.
+            if (admob != null)
+                admob.Destroy();
+            admob = new InterstitialAd(interstitialKey);
+            admob.OnAdLoaded += (sender, args) =>
+            {
+                status = Interstitial.Status.Loaded;
+                networkAdapterName = admob.MediationAdapterClassName();
+                if (admanagerCallback.OnAdLoad != null)
+                    admanagerCallback.OnAdLoad(true);
+            };
+            admob.OnAdFailedToLoad += (sender, args) =>
+            {
+                status = Interstitial.Status.Init;
+                if (admanagerCallback.OnAdLoad != null)
+                    admanagerCallback.OnAdLoad(false);
+            };
+            admob.OnAdOpening += (sender, args) =>
+            {
+                if (admanagerCallback.OnAdShown != null)
+                    admanagerCallback.OnAdShown();
+            };
+            admob.OnAdLeavingApplication += (sender, args) => didClicked = true;
+            admob.OnAdClosed += OnAdClosed;
+            status = Interstitial.Status.Loading;
+            admob.LoadAd(new AdRequest.Builder().Build());
+        }
+
+        private void OnAdClosed(object sender, EventArgs args)
+        {
+            Debugger.Log("AdMobInterstitialImpl] OnAdClosed");
+            AudioListener.pause = alBak;
+            status = Interstitial.Status.Init;
+            if (admanagerCallback.OnAdClosed != null)
+                admanagerCallback.OnAdClosed(true);
+            Load();
         }
 
         public override void Show(string zone, Action adManagerShownCallback, Action<bool> adManagerCloseCallback)

@@ -111,6 +111,14 @@ namespace PriveLio.Promotion
 
         public override void Load(Action<bool> adManagerLoadCallback = null)
         {
+            Debugger.Log("AdMobVideoImpl] Load()");
+            if (IsLoadable == false)
+                return;
+            // The retry after a failure loads without a callback and keeps the one given before.
+            if (adManagerLoadCallback != null)
+                admanagerCallback.OnAdLoad = adManagerLoadCallback;
+            status = Video.Status.Loading;
+            admob.LoadAd(new AdRequest.Builder().Build(), videoKey);
         }
 
         public override void Show(string zone, Action<bool> adManagerRewardedCallback)
@@ -218,7 +226,16 @@ namespace PriveLio.Promotion
 
         private void OnAdClosed(object sender, EventArgs args)
         {
-
+            Debugger.Log("AdMobVideoImpl] OnAdClosed");
+            // Audio goes back as it was before Show; the reward callback hears whether the reward
+            // came before the close, and the next video loads.
+            AudioListener.pause = alBak;
+            status = Video.Status.Init;
+            bool rewarded = isCompleteShow;
+            isCompleteShow = false;
+            if (admanagerCallback.OnRewarded != null)
+                admanagerCallback.OnRewarded(rewarded);
+            Load();
         }
 
         private void OnAdRewarded(object sender, Reward args)

@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using UnityEngine;
+using GoogleMobileAds.Api;
 namespace PriveLio.GDPR.Promotion
 {
     public static class GDPRAgreeAdvertisement
@@ -11,6 +12,7 @@ namespace PriveLio.GDPR.Promotion
             var userSet = new Dictionary<string, string>();
             userSet.Add("gdpr_consent_available", "true");
             userSet.Add("gdpr", (isAgreed == false) ? "0" : "1");
+            MobileAds.SetUserSettings(userSet);
         }
     }
 }

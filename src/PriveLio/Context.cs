@@ -1,0 +1,12 @@
+namespace PriveLio
+{
+    /// <summary>
+    /// The game's shared services, registered by their owners as they start.
+    /// </summary>
+    public class Context
+    {
+        // ---- the ads (issue 7) ----
+        public static readonly Promotion.AdManager AdManager = new Promotion.AdManager();
+        // ---- end of the ads (issue 7) ----
+    }
+}
