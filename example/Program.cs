@@ -9,12 +9,14 @@ using PriveLio.MultiPlayer;
 using PriveLio.MultiPlayer.GPGS;
 using PriveLio.SocialAPI;
 using UnityEngine;
+using PriveLio.Promotion;
 
 /// <summary>
 /// The host: plays the engine's and the device's part. It creates the Director, runs frames,
 /// and reads one command a line from standard input (see the README):
 ///   wait SECONDS | frame [N] | tap NAME | send METHOD [ARG] | back | scene NAME [ARGS…] | print | quit
 /// and, for parts nothing in the game calls yet: match | signin | facebook post TEXT / login / permit / done / fail / refuse
+///   | video (the rewarded video, as the store's video row asks for it)
 /// </summary>
 public static class Program
 {
@@ -52,6 +54,11 @@ public static class Program
 
     private static bool Run(string[] words)
     {
+        if (Scene.LockMessage != null && (words[0] == "tap" || words[0] == "send"))
+        {
+            Console.WriteLine("locked: " + Scene.LockMessage);
+            return true;
+        }
         switch (words[0])
         {
             case "wait":
@@ -79,6 +86,18 @@ public static class Program
                     args[i] = Parse(words[i + 2]);
                 }
                 Scene.ChangeTo(words[1], args.Length > 0 ? args : null);
+                break;
+            case "video":
+                if (!AdManager.IsPossibleToShowVideo())
+                {
+                    Console.WriteLine("no video ready");
+                    break;
+                }
+                AdManager.ShowVideo("videoReward", (watched) =>
+                {
+                    Console.WriteLine("video watched: " + watched);
+                    AdManager.SkipInterstitial(30f);
+                });
                 break;
             case "print":
                 Print();

@@ -8,5 +8,9 @@ namespace PriveLio
         // ---- the social platform (issue 9) ----
         public static SocialPlatformContext SocialPlatformBase;
         // ---- end of the social platform (issue 9) ----
+
+        // ---- the ads (issue 7) ----
+        public static readonly Promotion.AdManager AdManager = new Promotion.AdManager();
+        // ---- end of the ads (issue 7) ----
     }
 }
