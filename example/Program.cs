@@ -91,7 +91,23 @@ public static class Program
         bool b;
         if (int.TryParse(word, out i)) return i;
         if (bool.TryParse(word, out b)) return b;
-        return word;
+        return Toggle(word) ?? (object)word;
+    }
+
+    /// <summary>
+    /// A word naming an active tk2d toggle of the top popup or scene: a tap flips the toggle, and
+    /// the toggle is what its message carries.
+    /// </summary>
+    private static tk2dUIToggleButton Toggle(string name)
+    {
+        GameObject target = Find(Top().transform, name);
+        tk2dUIToggleButton[] toggles = target != null ? target.GetComponents<tk2dUIToggleButton>() : new tk2dUIToggleButton[0];
+        if (toggles.Length == 0)
+        {
+            return null;
+        }
+        Tap(name);
+        return toggles[0];
     }
 
     /// <summary>
@@ -143,6 +159,18 @@ public static class Program
             text.Append("popup: ");
             Describe(Scene.CurrentPopup().transform, 0, text);
         }
+        List<string> sounds = new List<string>();
+        foreach (AudioSource source in UnityEngine.Object.FindObjectsOfType<AudioSource>())
+        {
+            if (source.isPlaying && source.volume > 0f)
+            {
+                sounds.Add(source.clip.name);
+            }
+        }
+        if (sounds.Count > 0)
+        {
+            text.Append("sound: ").Append(string.Join(", ", sounds)).Append('\n');
+        }
         Console.Write(text.ToString());
     }
 
@@ -162,6 +190,10 @@ public static class Program
             {
                 text.Append(sprite.color == Color.gray ? " gray" : " " + sprite.color);
             }
+        }
+        foreach (tk2dUIToggleButton toggle in t.GetComponents<tk2dUIToggleButton>())
+        {
+            text.Append(toggle.IsOn ? " (on)" : " (off)");
         }
         text.Append('\n');
 

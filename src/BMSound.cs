@@ -330,9 +330,10 @@ public class BMSound : ScriptableObject
         ClipInfo clip = clipsForBGM[channel];
         Debugger.Assert(clip != null);
 
+        // A crossfade still under way is finished first, so the clip it would start is stopped too.
+        HOTween.Complete("BGM_Fade_" + channel);
         if (clip.IsPlaying)
         {
-            HOTween.Complete("BGM_Fade_" + channel);
             if (useFade)
             {
                 Sequence sequenceTween = new Sequence(new SequenceParms().Id("BGM_Fade_" + channel));

@@ -23,6 +23,9 @@ public class Director : MonoBehaviour
         BMPlatform.Init();
         DataContainer<Data.Root>.Load();
         BMSound.Instance.Initialize();
+        Data.Setting setting = DataContainer<Data.Root>.Data.gameData.record.setting;
+        BMSoundHelper.EnableBGM = setting.isMusicOn;
+        BMSoundHelper.EnableSFX = setting.isSoundOn;
 
         Scene.ChangeTo("MainScene", null);
     }

@@ -8,6 +8,10 @@ public class MainSceneHandler : MonoBehaviour, IGameScene
 {
     public void OnEnterScene(object param)
     {
+        if (!BMSoundHelper.IsPlaying("bgm_main"))
+        {
+            BMSoundHelper.PlayBGM("bgm_main", 0);
+        }
     }
 
     public void OnLeaveScene()

@@ -62,7 +62,14 @@ public class PlaySceneHandler : MonoBehaviour, IGameScene, IMahjongInterface
         goalText.text = CommonFunc.FloatToTimeFormat(mahjong.CurrentLevel.TimeMileStone);
         OnStarCountChanged(mahjong.CurrentLevel.BrightStarCount);
         UpdateTime();
+        ToggleTimer();
+        ToggleGoal();
         overlay.GetCoinUI.InvalidateCoinCount();
+
+        if (!BMSoundHelper.IsPlaying("bgm_play"))
+        {
+            BMSoundHelper.PlayBGM("bgm_play", 0);
+        }
     }
 
     public void OnLeaveScene()
@@ -98,6 +105,45 @@ public class PlaySceneHandler : MonoBehaviour, IGameScene, IMahjongInterface
     public void ResumeGame()
     {
         mahjong.ResumeGame();
+    }
+
+    /// <summary>
+    /// Pauses the game under PausePopup until it closes.
+    /// </summary>
+    private void OnClickPause()
+    {
+        if (mahjong.State == Mahjong.GameState.PLAY)
+        {
+            PauseGame();
+            Scene.ShowPopup("PausePopup", null, result => ResumeGame());
+        }
+    }
+
+    private static Data.Setting Setting
+    {
+        get { return DataContainer<Data.Root>.Data.gameData.record.setting; }
+    }
+
+    /// <summary>
+    /// Shows or hides the free-tile highlight, the time and the goal as the saved settings say
+    /// (SettingPopup sends these after changing one).
+    /// </summary>
+    private void ToggleUnmatchableEffect()
+    {
+        foreach (Tile tile in mahjong.Tiles)
+        {
+            OnChangeTileState(new Vector3(tile.Ground.x, tile.Ground.y, tile.LayerIndex), tile.State == Tile.TileState.MATCHABLE);
+        }
+    }
+
+    private void ToggleTimer()
+    {
+        timeText.gameObject.SetActive(Setting.isShowTimeOn);
+    }
+
+    private void ToggleGoal()
+    {
+        goalText.gameObject.SetActive(Setting.isShowGoalsOn);
     }
 
     private void OnClickHint()
@@ -289,14 +335,14 @@ public class PlaySceneHandler : MonoBehaviour, IGameScene, IMahjongInterface
     }
 
     /// <summary>
-    /// Blocked tiles are shown darkened.
+    /// Blocked tiles are shown darkened while the free-tile highlight is on.
     /// </summary>
     public void OnChangeTileState(Vector3 pos, bool isMatchable)
     {
         GameObject obj;
         if (tileObjects.TryGetValue(pos, out obj))
         {
-            obj.GetComponent<tk2dSprite>().color = isMatchable ? Color.white : Color.gray;
+            obj.GetComponent<tk2dSprite>().color = isMatchable || !Setting.isFreeTileHightlightOn ? Color.white : Color.gray;
         }
     }
 

@@ -108,7 +108,8 @@ public static class Scene
     {
         List<GameObject> roots = popups.ConvertAll(p => p.root);
         roots.Add(current);
-        GameObject target = roots.Find(r => r != null && r.GetComponent<T>() != null);
+        // GetComponents: a root built by name would answer GetComponent with a blank new handler.
+        GameObject target = roots.Find(r => r != null && r.GetComponents<T>().Length > 0);
         if (target != null)
         {
             target.SendMessage(method, value, options);

@@ -2,7 +2,6 @@ using UnityEngine;
 using PriveLio;
 using PriveLio.Diagnostics;
 using Data;
-using Kakera;
 
 /// <summary>
 /// Settings popup. Each toggle writes straight into the saved settings record and saves at once, so

@@ -14,7 +14,7 @@ public static class GameRun
     public static void Start()
     {
         Host.Reset();
-        Application.persistentDataPath = Path.Combine(Path.GetTempPath(), "mahjong-tests");
+        Application.persistentDataPath = Path.Combine(System.AppContext.BaseDirectory, "test-save");
         PlayerPrefs.DeleteAll();
         Restart();
     }

@@ -22,6 +22,12 @@ public abstract class tk2dBaseSprite : MonoBehaviour
         return true;
     }
 
+    public bool SetSprite(tk2dSpriteCollectionData newCollection, string name)
+    {
+        Collection = newCollection;
+        return SetSprite(name);
+    }
+
     public void SetSprite(int newSpriteId)
     {
         id = newSpriteId;

@@ -6,6 +6,9 @@ public class tk2dSpriteCollectionData : UnityEngine.Object
     readonly List<string> names = new List<string>();
     public string spriteCollectionName = "";
 
+    /// <summary>The sprites by id, as many as names were asked so far.</summary>
+    public tk2dSpriteDefinition[] spriteDefinitions => names.ConvertAll(n => new tk2dSpriteDefinition { name = n }).ToArray();
+
     public int GetSpriteIdByName(string name)
     {
         int id = names.IndexOf(name);
@@ -15,4 +18,9 @@ public class tk2dSpriteCollectionData : UnityEngine.Object
     }
 
     internal string NameOf(int id) => id >= 0 && id < names.Count ? names[id] : null;
+}
+
+public class tk2dSpriteDefinition
+{
+    public string name;
 }
