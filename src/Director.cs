@@ -30,6 +30,10 @@ public class Director : MonoBehaviour
         BMSound.Instance.Initialize();
         PriveLio.Promotion.AdManager.Initialize();
 
+        Data.Setting setting = DataContainer<Data.Root>.Data.gameData.record.setting;
+        BMSoundHelper.EnableBGM = setting.isMusicOn;
+        BMSoundHelper.EnableSFX = setting.isSoundOn;
+
         Scene.ChangeTo("MainScene", null);
     }
 

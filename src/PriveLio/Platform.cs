@@ -13,6 +13,16 @@ namespace PriveLio
         private string recoverPoint;
 
         /// <summary>
+        /// Whether the player is in the EU, where the ads consent row is offered; off unless set.
+        /// </summary>
+        public static bool isEU;
+
+        public static bool IsEU()
+        {
+            return isEU;
+        }
+
+        /// <summary>
         /// The hidden object, made on first use; it survives scene loads.
         /// </summary>
         public static Platform Info

@@ -1,4 +1,5 @@
 // Stand-in for 2D Toolkit's scroll page (tk2dUIScrollPage) and the listener interfaces it tells of page changes (outside code).
+using System.Collections;
 using UnityEngine;
 
 /// <summary>
@@ -18,7 +19,8 @@ public interface IScrollLevel
 
 /// <summary>
 /// Pages side by side, one in view: only the page in view is active, and the IScrollPage above the
-/// pager hears of each change (a move is done at once).
+/// pager hears of each change (a move is done at once; an animated one sends OnCompleteSwipe upwards
+/// when its slide would end).
 /// </summary>
 public class tk2dUIScrollPage : MonoBehaviour
 {
@@ -34,6 +36,13 @@ public class tk2dUIScrollPage : MonoBehaviour
             customPages[i].SetActive(i == index);
         var listener = gameObject.GetComponentInParent<IScrollPage>(true);
         listener?.OnChangedPage(this, index < customPages.Length ? customPages[index] : null, index);
+        if (animate) StartCoroutine(CompleteSwipe(duration));
+    }
+
+    IEnumerator CompleteSwipe(float duration)
+    {
+        yield return new WaitForSeconds(duration);
+        SendMessageUpwards("OnCompleteSwipe", SendMessageOptions.DontRequireReceiver);
     }
 
     public void GoToNextPage()
