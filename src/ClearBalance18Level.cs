@@ -56,11 +56,11 @@ public class ClearBalance18Level : MahjongQuest
         get 
         {
             Debugger.Assert(PACKAGE >= 0);
-            Debugger.Assert(PACKAGE < Data.packages.Length);
+            Debugger.Assert(PACKAGE < Data.Root.Data.packages.Length);
             Debugger.Assert(LV_INDEX >= 0);
-            Debugger.Assert(LV_INDEX < Data.packages[PACKAGE].levels.Length);
+            Debugger.Assert(LV_INDEX < Data.Root.Data.packages[PACKAGE].levels.Length);
 
-            return Data.packages[PACKAGE].levels[LV_INDEX].record.clearCount > 0;
+            return Data.Root.Data.packages[PACKAGE].levels[LV_INDEX].record.clearCount > 0;
         }
     }
 
@@ -96,7 +96,7 @@ public class ClearBalance18Level : MahjongQuest
     /// </summary>
     private void OnClearedLevel(Level level)
     {
-        if (Data.packages[PACKAGE].levels[LV_INDEX].record.clearCount == 1 &&
+        if (Data.Root.Data.packages[PACKAGE].levels[LV_INDEX].record.clearCount == 1 &&
             level.PackNumber == PACKAGE &&
             level.LevelNumber == LV_INDEX)
         {

@@ -30,7 +30,7 @@ public class ClearLake63Level: MahjongQuest
     public override int RewardCount { get { return 10; } }
 	
 	// ID.
-    public override string ID { get { return "ClearLake66"; } }
+    public override string ID { get { return "ClearLake63"; } }
 
     // 달성되었는지 체크.
     protected override bool IsAchieved 

@@ -1,12 +1,5 @@
 using PriveLio.Diagnostics;
-using PriveLio.Extensions;
 using PriveLio.Quest;
-using Data.Challenge;
-using Data.Coupon;
-using MahjongGame.Level;
-using MahjongGame.Play;
-using MahjongGame.Quest;
-using MahjongGame.UI;
 using System;
 using UnityEngine;
 

@@ -3,7 +3,7 @@ using PriveLio.Diagnostics;
 
 using UnityEngine;
 
-using MahjongSolitaire;
+using PriveLio.Quest;
 
 /// <summary>
 /// Quest that completes on the first clear of level 16 in pack index 16. Both constants are 0-based

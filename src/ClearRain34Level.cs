@@ -3,7 +3,7 @@ using PriveLio.Diagnostics;
 
 using UnityEngine;
 
-using MahjongSolitaire;
+using PriveLio.Quest;
 
 /// <summary>
 /// Quest for the first clear of level 34 in pack index 16. Group 17 matches PACKAGE + 1.

@@ -1,3 +1,5 @@
+using PriveLio.Quest;
+
 /// <summary>
 /// Quest for clearing a single level in one pack. It pays RewardCount coins of RewardItemName once
 /// it is achieved.

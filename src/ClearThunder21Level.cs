@@ -1,6 +1,6 @@
 using PriveLio.Diagnostics;
-using P31RestKit;
 using System;
+using PriveLio.Quest;
 
 /// <summary>
 /// Pays 10 coins after level 21 of pack 2 has been cleared. The pack is also written as the literal

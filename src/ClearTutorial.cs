@@ -1,6 +1,6 @@
 using PriveLio.Diagnostics;
-using P31RestKit;
 using System;
+using PriveLio.Quest;
 
 /// <summary>
 /// Pays 10 coins for the tutorial. Progress and event use different sources: the tutorial flag and

@@ -1,6 +1,6 @@
 using PriveLio.Diagnostics;
-using P31RestKit;
 using System;
+using PriveLio.Quest;
 
 /// <summary>
 /// Pays 10 coins after level 59 of pack 0 has been cleared. Whether it is achieved is read from the

@@ -1,7 +1,6 @@
 using System;
 using PriveLio;
 using PriveLio.Diagnostics;
-using PriveLio.Message;
 using PriveLio.Quest;
 using UnityEngine;
 

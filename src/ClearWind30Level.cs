@@ -1,6 +1,5 @@
 using PriveLio;
 using PriveLio.Diagnostics;
-using PriveLio.Message;
 using PriveLio.Quest;
 using System;
 using UnityEngine;

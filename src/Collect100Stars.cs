@@ -1,4 +1,5 @@
 using UnityEngine;
+using PriveLio.Quest;
 
 /// <summary>
 /// Collect 100 Stars예요

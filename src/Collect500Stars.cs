@@ -1,4 +1,5 @@
 using UnityEngine;
+using PriveLio.Quest;
 
 /// <summary>
 /// Collect 500 Stars예요

@@ -23,8 +23,27 @@ public class Director : MonoBehaviour
         BMPlatform.Init();
         DataContainer<Data.Root>.Load();
         BMSound.Instance.Initialize();
+        CreateQuests();
 
         Scene.ChangeTo("MainScene", null);
+    }
+
+    /// <summary>
+    /// Every quest class of the game becomes a component under the QuestManager, which it joins
+    /// when enabled.
+    /// </summary>
+    private void CreateQuests()
+    {
+        PriveLio.Quest.QuestManager manager = new GameObject("QuestManager").AddComponent<PriveLio.Quest.QuestManager>();
+        manager.transform.parent = transform;
+        manager.ResetQuest();
+        foreach (System.Type type in typeof(MahjongQuest).Assembly.GetTypes())
+        {
+            if (type.IsSubclassOf(typeof(MahjongQuest)) && !type.IsAbstract)
+            {
+                manager.questObj.AddComponent(type);
+            }
+        }
     }
 
     private void Update()

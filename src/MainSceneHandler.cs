@@ -27,4 +27,9 @@ public class MainSceneHandler : MonoBehaviour, IGameScene
         int level = System.Array.FindIndex(levels, l => l.record.isOpened && l.record.clearCount == 0);
         Scene.ChangeTo("PlayScene", new object[] { 0, level < 0 ? 0 : level, false });
     }
+
+    private void OnClickQuest()
+    {
+        Scene.ChangeTo("QuestScene", null);
+    }
 }

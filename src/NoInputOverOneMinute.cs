@@ -81,6 +81,8 @@ public class NoInputOverOneMinute : MahjongQuest
         if (IsAchieved == false)
         {
             State = PriveLio.Quest.STATE.ACHIEVED;
+            DataContainer<Data.Root>.Data.gameData.record.isNoInputAchieved = true;
+            DataContainer<Data.Root>.Data.gameData.SaveContext();
         }
     }
 }

@@ -30,6 +30,8 @@ public class PlaySceneHandler : MonoBehaviour, IGameScene, IMahjongInterface
     private tk2dTextMesh resultText;
     [SerializeField]
     private PlayOverlayHandler overlay;
+    [SerializeField]
+    private UIController uiController;
 
     private Mahjong mahjong;
     private bool isDaily;
@@ -83,6 +85,7 @@ public class PlaySceneHandler : MonoBehaviour, IGameScene, IMahjongInterface
         mahjong.PlayTime += Time.deltaTime;
         mahjong.CurrentLevel.CheckMileStone(mahjong.PlayTime);
         UpdateTime();
+        uiController.CountIdleTime(Time.deltaTime);
     }
 
     private void UpdateTime()
@@ -102,14 +105,16 @@ public class PlaySceneHandler : MonoBehaviour, IGameScene, IMahjongInterface
 
     private void OnClickHint()
     {
+        uiController.OnInput();
         if (mahjong.State == Mahjong.GameState.PLAY && mahjong.GetMatchablePairCount() > 0)
         {
-            mahjong.Hint();
+            mahjong.Hint(!DataContainer<Data.Root>.Data.gameData.record.isTutorialClear);
         }
     }
 
     private void OnClickShuffle()
     {
+        uiController.OnInput();
         if (mahjong.State == Mahjong.GameState.PLAY)
         {
             Select(null);
@@ -129,6 +134,7 @@ public class PlaySceneHandler : MonoBehaviour, IGameScene, IMahjongInterface
     /// </summary>
     private void OnClickTile(tk2dUIItem item)
     {
+        uiController.OnInput();
         if (mahjong.State != Mahjong.GameState.PLAY)
         {
             return;
@@ -230,7 +236,8 @@ public class PlaySceneHandler : MonoBehaviour, IGameScene, IMahjongInterface
     }
 
     /// <summary>
-    /// A win opens ClearPopup, which counts the clear, and then tells the quests.
+    /// A win opens ClearPopup, which counts the clear, and then tells the quests; the first level
+    /// of the first pack is the tutorial.
     /// </summary>
     public void OnGameOver(bool isWin)
     {
@@ -238,6 +245,12 @@ public class PlaySceneHandler : MonoBehaviour, IGameScene, IMahjongInterface
         {
             wouldReward = 10 * mahjong.CurrentLevel.BrightStarCount;
             Scene.ShowPopup("ClearPopup", new object[] { mahjong.PlayTime, mahjong.CurrentLevel, mahjong.HintUsed, mahjong.ShuffleUsed, mahjong.ResurgenceUsed }, OnCloseClearPopup);
+
+            if (!isDaily && mahjong.CurrentLevel.PackNumber == 0 && mahjong.CurrentLevel.LevelNumber == 0)
+            {
+                DataContainer<Data.Root>.Data.gameData.record.isTutorialClear = true;
+                DataContainer<Data.Root>.Data.gameData.SaveContext();
+            }
 
             if (onClearedLevel != null)
             {
