@@ -34,7 +34,27 @@ public class Director : MonoBehaviour
         BMSoundHelper.EnableBGM = setting.isMusicOn;
         BMSoundHelper.EnableSFX = setting.isSoundOn;
 
+        CreateQuests();
+
         Scene.ChangeTo("MainScene", null);
+    }
+
+    /// <summary>
+    /// Every quest class of the game becomes a component under the QuestManager, which it joins
+    /// when enabled.
+    /// </summary>
+    private void CreateQuests()
+    {
+        PriveLio.Quest.QuestManager manager = new GameObject("QuestManager").AddComponent<PriveLio.Quest.QuestManager>();
+        manager.transform.parent = transform;
+        manager.ResetQuest();
+        foreach (System.Type type in typeof(MahjongQuest).Assembly.GetTypes())
+        {
+            if (type.IsSubclassOf(typeof(MahjongQuest)) && !type.IsAbstract)
+            {
+                manager.questObj.AddComponent(type);
+            }
+        }
     }
 
     private void Update()

@@ -53,4 +53,9 @@ public class MainSceneHandler : MonoBehaviour, IGameScene
     {
         Scene.ChangeTo("DailyScene", new object[] { DailySceneHandler.PrevScene.NORMAL });
     }
+
+    private void OnClickQuest()
+    {
+        Scene.ChangeTo("QuestScene", null);
+    }
 }

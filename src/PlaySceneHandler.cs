@@ -31,6 +31,8 @@ public class PlaySceneHandler : MonoBehaviour, IGameScene, IMahjongInterface
     private tk2dTextMesh resultText;
     [SerializeField]
     private PlayOverlayHandler overlay;
+    [SerializeField]
+    private UIController uiController;
 
     private Mahjong mahjong;
     private bool isDaily;
@@ -91,6 +93,7 @@ public class PlaySceneHandler : MonoBehaviour, IGameScene, IMahjongInterface
         mahjong.PlayTime += Time.deltaTime;
         mahjong.CurrentLevel.CheckMileStone(mahjong.PlayTime);
         UpdateTime();
+        uiController.CountIdleTime(Time.deltaTime);
     }
 
     private void UpdateTime()
@@ -149,14 +152,16 @@ public class PlaySceneHandler : MonoBehaviour, IGameScene, IMahjongInterface
 
     private void OnClickHint()
     {
+        uiController.OnInput();
         if (mahjong.State == Mahjong.GameState.PLAY && mahjong.GetMatchablePairCount() > 0)
         {
-            mahjong.Hint();
+            mahjong.Hint(!DataContainer<Data.Root>.Data.gameData.record.isTutorialClear);
         }
     }
 
     private void OnClickShuffle()
     {
+        uiController.OnInput();
         if (mahjong.State == Mahjong.GameState.PLAY)
         {
             Select(null);
@@ -190,6 +195,7 @@ public class PlaySceneHandler : MonoBehaviour, IGameScene, IMahjongInterface
     /// </summary>
     private void OnClickTile(tk2dUIItem item)
     {
+        uiController.OnInput();
         if (mahjong.State != Mahjong.GameState.PLAY)
         {
             return;
@@ -291,8 +297,9 @@ public class PlaySceneHandler : MonoBehaviour, IGameScene, IMahjongInterface
     }
 
     /// <summary>
-    /// A win opens ClearPopup, which counts the clear, and then tells the quests; a won daily board
-    /// is counted in its daily pack and goes back to the calendar.
+    /// A win opens ClearPopup, which counts the clear, and then tells the quests (the first level
+    /// of the first pack is the tutorial); a won daily board is counted in its daily pack and goes
+    /// back to the calendar.
     /// </summary>
     public void OnGameOver(bool isWin)
     {
@@ -306,6 +313,12 @@ public class PlaySceneHandler : MonoBehaviour, IGameScene, IMahjongInterface
         {
             wouldReward = 10 * mahjong.CurrentLevel.BrightStarCount;
             Scene.ShowPopup("ClearPopup", new object[] { mahjong.PlayTime, mahjong.CurrentLevel, mahjong.HintUsed, mahjong.ShuffleUsed, mahjong.ResurgenceUsed }, OnCloseClearPopup);
+
+            if (mahjong.CurrentLevel.PackNumber == 0 && mahjong.CurrentLevel.LevelNumber == 0)
+            {
+                DataContainer<Data.Root>.Data.gameData.record.isTutorialClear = true;
+                DataContainer<Data.Root>.Data.gameData.SaveContext();
+            }
 
             if (onClearedLevel != null)
             {
