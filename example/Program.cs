@@ -1,13 +1,16 @@
 using System;
 using System.Collections.Generic;
 using System.Globalization;
+using System.IO;
 using System.Text;
+using System.Text.Json;
 using UnityEngine;
 
 /// <summary>
 /// The host: plays the engine's and the device's part. It creates the Director, runs frames,
 /// and reads one command a line from standard input (see the README):
 ///   wait SECONDS | frame [N] | tap NAME | send METHOD [ARG] | back | scene NAME [ARGS…] | print | quit
+///   hcp REQUEST [JSON] | image PNG PACK FLOORS [FILE]
 /// </summary>
 public static class Program
 {
@@ -76,6 +79,12 @@ public static class Program
             case "print":
                 Print();
                 break;
+            case "hcp":
+                Console.WriteLine(Hcp(words[1], string.Join(" ", words, 2, words.Length - 2)));
+                break;
+            case "image":
+                Image(words);
+                break;
             case "quit":
                 return false;
             default:
@@ -83,6 +92,34 @@ public static class Program
                 break;
         }
         return true;
+    }
+
+    /// <summary>
+    /// What the remote-control tool sends: the named request built from a line of JSON; answers
+    /// its response.
+    /// </summary>
+    private static string Hcp(string name, string json)
+    {
+        Type type = typeof(HCP.JobRequest).Assembly.GetType("HCP.Requests." + name, true);
+        HCP.SimpleJSON.JSONNode data = HCP.SimpleJSON.JSONNode.Parse(json.Length > 0 ? json : "{}");
+        HCP.JobRequest request = (HCP.JobRequest)Activator.CreateInstance(type, data);
+        return request.Process().ToString();
+    }
+
+    /// <summary>
+    /// What the editor's menu does: writes a pack's level files from a PNG; with a file number,
+    /// plays that file's board through the play scene's saved-game path.
+    /// </summary>
+    private static void Image(string[] words)
+    {
+        ImageToLevel.Generate(ImageToLevel.ImageToTexture2D(words[1]), words[2], int.Parse(words[3]), UnityEditor.AssetDatabase.Refresh);
+        string dir = Path.Combine(Application.dataPath, "Data", "text", DataContainer<Data.Root>.GetPostfix(), "split", words[2]);
+        Console.WriteLine(Directory.GetFiles(dir, "*.txt").Length + " files in " + dir);
+        if (words.Length > 4)
+        {
+            string json = File.ReadAllText(Path.Combine(dir, words[4] + ".txt"));
+            Scene.ChangeTo("PlayScene", JsonSerializer.Deserialize<Data.Level>(json, new JsonSerializerOptions { IncludeFields = true }));
+        }
     }
 
     private static object Parse(string word)

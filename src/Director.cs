@@ -18,6 +18,7 @@ public class Director : MonoBehaviour
 
     private void Awake()
     {
+        System.Diagnostics.Stopwatch boot = System.Diagnostics.Stopwatch.StartNew();
         DontDestroyOnLoad(gameObject);
 
         BMPlatform.Init();
@@ -25,6 +26,23 @@ public class Director : MonoBehaviour
         BMSound.Instance.Initialize();
 
         Scene.ChangeTo("MainScene", null);
+        // How long the start took, in milliseconds, for the remote-control tool.
+        PlayerPrefs.SetFloat("boottime", (float)boot.Elapsed.TotalMilliseconds);
+    }
+
+    /// <summary>
+    /// Going to the background sets the play reminder; coming back takes it away.
+    /// </summary>
+    private void OnApplicationPause(bool paused)
+    {
+        if (paused)
+        {
+            MahjongAlarm.Register();
+        }
+        else
+        {
+            MahjongAlarm.Unregister();
+        }
     }
 
     private void Update()

@@ -2,7 +2,7 @@ using UnityEngine;
 using UnityEngine.SceneManagement;
 using Holoville.HOTween;
 
-public class GUISceneFader : SingletonMonoBehaviour< GUISceneFader > {
+public class GUISceneFader : PriveLio.SingletonMonoBehaviour< GUISceneFader > {
 
 	// Fade Color : A alpha값만 조정합니다.
 	public Color fadeColor = new Color(0f, 0f, 0f, 0.3f);

@@ -1,9 +1,6 @@
 using System.Collections;
 using PriveLio.Diagnostics;
-using PriveLio.Utils.Rest;
 using Holoville.HOTween;
-using Holoville.HOTween.Core;
-using Holoville.HOTween.Plugins.Core;
 using UnityEngine;
 
 public class IOSSwitch : tk2dUIBaseItemControl

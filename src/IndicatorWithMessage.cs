@@ -1,6 +1,5 @@
 using UnityEngine;
 using UnityEngine.UI;
-using UnityEngine.EventSystems;
 /// <summary>
 /// A singleton built on first use: an overlay canvas with a dimmed full-screen panel and a centered
 /// message, shown alongside the native activity indicator.

@@ -101,6 +101,47 @@ public static class Scene
     }
 
     /// <summary>
+    /// The camera of the current scene, which its root holds.
+    /// </summary>
+    public static Camera SceneCamera
+    {
+        get { return current != null ? current.GetComponent<Camera>() : null; }
+    }
+
+    /// <summary>
+    /// The camera of the top popup, which its root holds.
+    /// </summary>
+    public static Camera PopupCamera
+    {
+        get { return CurrentPopup() != null ? CurrentPopup().GetComponent<Camera>() : null; }
+    }
+
+    /// <summary>
+    /// The camera of an overlay drawn over the scene and its popups, set by the overlay that has
+    /// one; null while there is none.
+    /// </summary>
+    public static Camera TopOverlayCamera { get; set; }
+
+    /// <summary>
+    /// The box around the renderers of the object and its children, centred on the object when
+    /// it has none.
+    /// </summary>
+    public static Bounds GetRenderBound(GameObject target)
+    {
+        Renderer[] renderers = target.GetComponentsInChildren<Renderer>();
+        if (renderers.Length == 0)
+        {
+            return new Bounds(target.transform.position, Vector3.zero);
+        }
+        Bounds bounds = renderers[0].bounds;
+        foreach (Renderer r in renderers)
+        {
+            bounds.Encapsulate(r.bounds);
+        }
+        return bounds;
+    }
+
+    /// <summary>
     /// Sends the message to the handler of type T of the scene or of an open popup, where there
     /// is one.
     /// </summary>

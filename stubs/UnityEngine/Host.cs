@@ -28,6 +28,9 @@ namespace UnityEngine
 
         public static void PressKey(KeyCode key) => Input.Press(key);
 
+        // Where the touch (or mouse) is on the screen, in pixels from the bottom left.
+        public static void MovePointer(Vector3 screenPosition) => Input.mousePosition = screenPosition;
+
         public static void ApplicationPause(bool paused) => World.Broadcast("OnApplicationPause", paused);
 
         public static GameObject Build(string name) => Builder.Build(name, false);

@@ -22,7 +22,7 @@ namespace UnityEngine
         public static bool GetMouseButtonDown(int button) => false;
         public static bool GetMouseButton(int button) => false;
         public static bool GetMouseButtonUp(int button) => false;
-        public static Vector3 mousePosition => Vector3.zero;
+        public static Vector3 mousePosition { get; internal set; }
         public static int touchCount => 0;
         public static bool anyKeyDown => down.Count > 0;
 
@@ -34,6 +34,6 @@ namespace UnityEngine
             pending.Clear();
         }
         internal static void EndFrame() => down.Clear();
-        internal static void Reset() { pending.Clear(); down.Clear(); }
+        internal static void Reset() { pending.Clear(); down.Clear(); mousePosition = Vector3.zero; }
     }
 }

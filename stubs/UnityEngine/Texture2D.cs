@@ -73,11 +73,20 @@ namespace UnityEngine
             return true;
         }
 
-        // Decoding needs a PNG decoder (the project names StbImageSharp for it), which this stand-in does not reference yet.
+        // Decodes PNG (or JPG) bytes with StbImageSharp and takes the image's size (false for data it cannot read); rows are turned bottom first.
         public bool LoadImage(byte[] data)
         {
-            Debug.LogWarning("Texture2D.LoadImage: no PNG decoder in the engine stand-in.");
-            return false;
+            StbImageSharp.ImageResult image;
+            try { image = StbImageSharp.ImageResult.FromMemory(data, StbImageSharp.ColorComponents.RedGreenBlueAlpha); }
+            catch (Exception) { return false; }
+            Resize(image.Width, image.Height);
+            for (int y = 0; y < h; y++)
+                for (int x = 0; x < w; x++)
+                {
+                    int i = ((h - 1 - y) * w + x) * 4;
+                    pixels[y * w + x] = new Color32(image.Data[i], image.Data[i + 1], image.Data[i + 2], image.Data[i + 3]);
+                }
+            return true;
         }
 
         // Rows in the buffer start at the bottom, as in Unity; PNG rows start at the top.

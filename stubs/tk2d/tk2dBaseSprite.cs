@@ -3,6 +3,8 @@ using UnityEngine;
 
 public abstract class tk2dBaseSprite : MonoBehaviour
 {
+    public enum Anchor { LowerLeft, LowerCenter, LowerRight, MiddleLeft, MiddleCenter, MiddleRight, UpperLeft, UpperCenter, UpperRight }
+
     static readonly tk2dSpriteCollectionData defaultCollection = new tk2dSpriteCollectionData();
     int id;
 
@@ -21,6 +23,9 @@ public abstract class tk2dBaseSprite : MonoBehaviour
         spriteName = name;
         return true;
     }
+
+    // The stand-in's collections hold no art: the definition is a blank material spanning its whole atlas.
+    public tk2dSpriteDefinition GetCurrentSpriteDef() => new tk2dSpriteDefinition { name = spriteName };
 
     public void SetSprite(int newSpriteId)
     {

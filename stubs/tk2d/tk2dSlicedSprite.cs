@@ -4,4 +4,5 @@ using UnityEngine;
 public class tk2dSlicedSprite : tk2dBaseSprite
 {
     public Vector2 dimensions { get; set; } = new Vector2(50f, 50f);
+    public Anchor anchor { get; set; } = Anchor.MiddleCenter;
 }

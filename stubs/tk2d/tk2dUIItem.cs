@@ -18,10 +18,22 @@ public class tk2dUIItem : MonoBehaviour
     // A tap as tk2d delivers it: down, up, click, release.
     public void SimulateClick()
     {
+        SimulateDown();
+        SimulateUp();
+    }
+
+    // A touch going down on the item and held there (dragged, say) until SimulateUp.
+    public void SimulateDown()
+    {
         IsPressed = true;
         OnDown?.Invoke();
         OnDownUIItem?.Invoke(this);
         Send(SendMessageOnDownMethodName);
+    }
+
+    // The held touch lifted over the item: up, click, release.
+    public void SimulateUp()
+    {
         IsPressed = false;
         OnUp?.Invoke();
         OnUpUIItem?.Invoke(this);
