@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Globalization;
+using System.IO;
 using System.Text;
 using GooglePlayGames;
 using GooglePlayGames.BasicApi;
@@ -8,6 +9,7 @@ using GooglePlayGames.BasicApi.Multiplayer;
 using PriveLio.MultiPlayer;
 using PriveLio.MultiPlayer.GPGS;
 using PriveLio.SocialAPI;
+using System.Text.Json;
 using UnityEngine;
 using PriveLio.Promotion;
 
@@ -17,6 +19,7 @@ using PriveLio.Promotion;
 ///   wait SECONDS | frame [N] | tap NAME | send METHOD [ARG] | back | scene NAME [ARGS…] | print | quit
 /// and, for parts nothing in the game calls yet: match | signin | facebook post TEXT / login / permit / done / fail / refuse
 ///   | video (the rewarded video, as the store's video row asks for it)
+///   | hcp REQUEST [JSON] | image PNG PACK FLOORS [FILE]
 /// </summary>
 public static class Program
 {
@@ -110,6 +113,13 @@ public static class Program
                 break;
             case "facebook":
                 Facebook(words);
+                break;
+
+            case "hcp":
+                Console.WriteLine(Hcp(words[1], string.Join(" ", words, 2, words.Length - 2)));
+                break;
+            case "image":
+                Image(words);
                 break;
             case "quit":
                 return false;
@@ -211,6 +221,34 @@ public static class Program
             case "refuse":
                 FacebookManager.loginFailed("refused");
                 break;
+        }
+    }
+
+    /// <summary>
+    /// What the remote-control tool sends: the named request built from a line of JSON; answers
+    /// its response.
+    /// </summary>
+    private static string Hcp(string name, string json)
+    {
+        Type type = typeof(HCP.JobRequest).Assembly.GetType("HCP.Requests." + name, true);
+        HCP.SimpleJSON.JSONNode data = HCP.SimpleJSON.JSONNode.Parse(json.Length > 0 ? json : "{}");
+        HCP.JobRequest request = (HCP.JobRequest)Activator.CreateInstance(type, data);
+        return request.Process().ToString();
+    }
+
+    /// <summary>
+    /// What the editor's menu does: writes a pack's level files from a PNG; with a file number,
+    /// plays that file's board through the play scene's saved-game path.
+    /// </summary>
+    private static void Image(string[] words)
+    {
+        ImageToLevel.Generate(ImageToLevel.ImageToTexture2D(words[1]), words[2], int.Parse(words[3]), UnityEditor.AssetDatabase.Refresh);
+        string dir = Path.Combine(Application.dataPath, "Data", "text", DataContainer<Data.Root>.GetPostfix(), "split", words[2]);
+        Console.WriteLine(Directory.GetFiles(dir, "*.txt").Length + " files in " + dir);
+        if (words.Length > 4)
+        {
+            string json = File.ReadAllText(Path.Combine(dir, words[4] + ".txt"));
+            Scene.ChangeTo("PlayScene", JsonSerializer.Deserialize<Data.Level>(json, new JsonSerializerOptions { IncludeFields = true }));
         }
     }
 

@@ -14,5 +14,13 @@ namespace PriveLio
         {
             get { return PlayerPrefs.GetInt("enable_cheat", 0) == 1; }
         }
+
+        /// <summary>
+        /// The device's advertising ID (the device's own identifier).
+        /// </summary>
+        public static string ADID
+        {
+            get { return SystemInfo.deviceUniqueIdentifier; }
+        }
     }
 }

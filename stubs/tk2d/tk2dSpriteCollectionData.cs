@@ -19,8 +19,3 @@ public class tk2dSpriteCollectionData : UnityEngine.Object
 
     internal string NameOf(int id) => id >= 0 && id < names.Count ? names[id] : null;
 }
-
-public class tk2dSpriteDefinition
-{
-    public string name;
-}
