@@ -1,8 +1,6 @@
 using PriveLio;
-using PriveLio.Context;
 using PriveLio.Diagnostics;
-using PriveLio.Message;
-using PriveLio.Store;
+using PriveLio.Promotion;
 using Holoville.HOTween;
 using Holoville.HOTween.Plugins;
 using System;

@@ -233,6 +233,13 @@ public class CoinUIControl : MonoBehaviour
 		}
 	}
 	
+	// A destroyed counter stops listening, and the next one to wake listens instead.
+	void OnDestroy()
+	{
+		Wallet.itemChangedCallback -= OnMsgItemChange;
+		regist = false;
+	}
+
 	// Update is called once per frame
 	void Update () 
 	{

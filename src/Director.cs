@@ -28,6 +28,21 @@ public class Director : MonoBehaviour
         Scene.ChangeTo("MainScene", null);
     }
 
+    /// <summary>
+    /// Opens the packages the wallet holds as bought (an item "&lt;name&gt;_package").
+    /// </summary>
+    public static void SetupPackages()
+    {
+        foreach (Data.Package package in DataContainer<Data.Root>.Data.packages)
+        {
+            if (!package.record.isOpened && PriveLio.Wallet.GetItemCount(package.name + "_package") > 0)
+            {
+                package.record.isOpened = true;
+                package.SaveContext();
+            }
+        }
+    }
+
     private void Update()
     {
         if (Input.GetKeyDown(KeyCode.Escape))

@@ -6,8 +6,20 @@ using UnityEngine;
 /// </summary>
 public class MainSceneHandler : MonoBehaviour, IGameScene
 {
+    [SerializeField]
+    private CoinUIControl coinUI;
+
     public void OnEnterScene(object param)
     {
+        RefreshCoinUI();
+    }
+
+    /// <summary>
+    /// Shows the wallet's coins on the scene's coin counter.
+    /// </summary>
+    public void RefreshCoinUI()
+    {
+        coinUI.InvalidateCoinCount();
     }
 
     public void OnLeaveScene()

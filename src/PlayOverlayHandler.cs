@@ -18,6 +18,8 @@ public class PlayOverlayHandler : MonoBehaviour
     private void Awake()
     {
         Instance = this;
+        // The overlay root, which the store finds by its tag.
+        gameObject.tag = "_OverlayRoot";
     }
 
     private void OnDestroy()

@@ -90,32 +90,78 @@ public class PlaySceneHandler : MonoBehaviour, IGameScene, IMahjongInterface
         timeText.text = CommonFunc.FloatToTimeFormat(mahjong.PlayTime);
     }
 
+    /// <summary>
+    /// Only a game in play pauses, and only a paused one resumes: an ended board stays ended.
+    /// </summary>
     public void PauseGame()
     {
-        mahjong.PauseGame();
+        if (mahjong.State == Mahjong.GameState.PLAY)
+        {
+            mahjong.PauseGame();
+        }
     }
 
     public void ResumeGame()
     {
-        mahjong.ResumeGame();
+        if (mahjong.State == Mahjong.GameState.PAUSE)
+        {
+            mahjong.ResumeGame();
+        }
     }
 
+    /// <summary>
+    /// A hint, a shuffle and a resurgence each cost their price in coins, which grows with each
+    /// use (CoinUIControl); without enough coins nothing is given and the store opens.
+    /// </summary>
     private void OnClickHint()
     {
-        if (mahjong.State == Mahjong.GameState.PLAY && mahjong.GetMatchablePairCount() > 0)
+        if (mahjong.State == Mahjong.GameState.PLAY && mahjong.GetMatchablePairCount() > 0 && Pay(CoinUIControl.GetPriceHint, "hint"))
         {
+            CoinUIControl.useHintCount++;
             mahjong.Hint();
         }
     }
 
     private void OnClickShuffle()
     {
-        if (mahjong.State == Mahjong.GameState.PLAY)
+        if (mahjong.State == Mahjong.GameState.PLAY && Pay(CoinUIControl.GetPriceShuffle, "shuffle"))
         {
+            CoinUIControl.useShuffleCount++;
             Select(null);
             ClearHints();
             mahjong.Shuffle(false, true);
         }
+    }
+
+    /// <summary>
+    /// Deals a lost board again, for the stuck price, so that play goes on. A stuck board (its
+    /// last two tiles on each other) cannot be dealt again.
+    /// </summary>
+    private void OnClickResurgence()
+    {
+        if (mahjong.State == Mahjong.GameState.LOSE && Pay(CoinUIControl.GetPriceStuck, "resurgence"))
+        {
+            CoinUIControl.useStuckedCount++;
+            Select(null);
+            ClearHints();
+            mahjong.Shuffle(false, false);
+            mahjong.ResumeGame();
+            resultText.gameObject.SetActive(false);
+        }
+    }
+
+    private bool Pay(int price, string reason)
+    {
+        if (CoinUIControl.GetCoinCount < price)
+        {
+            overlay.GetCoinUI.OnClickShop();
+            return false;
+        }
+
+        PriveLio.Wallet.Gain("coin", -price, reason);
+        PriveLio.Wallet.Save();
+        overlay.GetCoinUI.InvalidateCoinCount();
+        return true;
     }
 
     private void OnEscape()

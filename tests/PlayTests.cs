@@ -69,6 +69,7 @@ public class PlayTests
     public void HintShowsAFreeMatchingPairAndCountsIt()
     {
         PlaySceneHandler play = GameRun.Play(0, 1);
+        PriveLio.Wallet.Gain("coin", 100);
 
         play.SendMessage("OnClickHint");
 
@@ -83,6 +84,7 @@ public class PlayTests
     public void ShuffleKeepsTheFacesAndLeavesAFreePair()
     {
         PlaySceneHandler play = GameRun.Play(0, 1);
+        PriveLio.Wallet.Gain("coin", 100);
         GameRun.MatchFreePair(play.Game);
         var faces = GameRun.Remaining(play.Game).Select(t => t.ImageIndex).OrderBy(i => i).ToList();
 

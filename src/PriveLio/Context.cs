@@ -8,5 +8,12 @@ namespace PriveLio
         // ---- the ads (issue 7) ----
         public static readonly Promotion.AdManager AdManager = new Promotion.AdManager();
         // ---- end of the ads (issue 7) ----
+
+        // ---- the store (issue 8) ----
+        /// <summary>
+        /// The shop items the store sells, by ID.
+        /// </summary>
+        public static readonly Shop UncleBill = new Shop();
+        // ---- end of the store (issue 8) ----
     }
 }

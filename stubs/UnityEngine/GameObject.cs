@@ -116,7 +116,8 @@ namespace UnityEngine
         public Component GetComponent(Type type)
         {
             var found = FindComponent(type);
-            if (found == null && blank && !destroyed && typeof(Component).IsAssignableFrom(type))
+            // A file holds the game's own scripts it names, and no others.
+            if (found == null && blank && !destroyed && typeof(Component).IsAssignableFrom(type) && type.Assembly == typeof(Object).Assembly)
                 found = Builder.AddBlank(this, type);
             return found;
         }
