@@ -6,12 +6,24 @@ using UnityEngine;
 /// </summary>
 public class MainSceneHandler : MonoBehaviour, IGameScene
 {
+    [SerializeField]
+    private CoinUIControl coinUI;
+
     public void OnEnterScene(object param)
     {
         if (!BMSoundHelper.IsPlaying("bgm_main"))
         {
             BMSoundHelper.PlayBGM("bgm_main", 0);
         }
+        RefreshCoinUI();
+    }
+
+    /// <summary>
+    /// Shows the wallet's coins on the scene's coin counter.
+    /// </summary>
+    public void RefreshCoinUI()
+    {
+        coinUI.InvalidateCoinCount();
     }
 
     public void OnLeaveScene()

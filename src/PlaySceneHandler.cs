@@ -101,14 +101,23 @@ public class PlaySceneHandler : MonoBehaviour, IGameScene, IMahjongInterface
         timeText.text = CommonFunc.FloatToTimeFormat(mahjong.PlayTime);
     }
 
+    /// <summary>
+    /// Only a game in play pauses, and only a paused one resumes: an ended board stays ended.
+    /// </summary>
     public void PauseGame()
     {
-        mahjong.PauseGame();
+        if (mahjong.State == Mahjong.GameState.PLAY)
+        {
+            mahjong.PauseGame();
+        }
     }
 
     public void ResumeGame()
     {
-        mahjong.ResumeGame();
+        if (mahjong.State == Mahjong.GameState.PAUSE)
+        {
+            mahjong.ResumeGame();
+        }
     }
 
     /// <summary>
@@ -150,11 +159,16 @@ public class PlaySceneHandler : MonoBehaviour, IGameScene, IMahjongInterface
         goalText.gameObject.SetActive(Setting.isShowGoalsOn);
     }
 
+    /// <summary>
+    /// A hint, a shuffle and a resurgence each cost their price in coins, which grows with each
+    /// use (CoinUIControl); without enough coins nothing is given and the store opens.
+    /// </summary>
     private void OnClickHint()
     {
         uiController.OnInput();
-        if (mahjong.State == Mahjong.GameState.PLAY && mahjong.GetMatchablePairCount() > 0)
+        if (mahjong.State == Mahjong.GameState.PLAY && mahjong.GetMatchablePairCount() > 0 && Pay(CoinUIControl.GetPriceHint, "hint"))
         {
+            CoinUIControl.useHintCount++;
             mahjong.Hint(!DataContainer<Data.Root>.Data.gameData.record.isTutorialClear);
         }
     }
@@ -162,12 +176,44 @@ public class PlaySceneHandler : MonoBehaviour, IGameScene, IMahjongInterface
     private void OnClickShuffle()
     {
         uiController.OnInput();
-        if (mahjong.State == Mahjong.GameState.PLAY)
+        if (mahjong.State == Mahjong.GameState.PLAY && Pay(CoinUIControl.GetPriceShuffle, "shuffle"))
         {
+            CoinUIControl.useShuffleCount++;
             Select(null);
             ClearHints();
             mahjong.Shuffle(false, true);
         }
+    }
+
+    /// <summary>
+    /// Deals a lost board again, for the stuck price, so that play goes on. A stuck board (its
+    /// last two tiles on each other) cannot be dealt again.
+    /// </summary>
+    private void OnClickResurgence()
+    {
+        if (mahjong.State == Mahjong.GameState.LOSE && Pay(CoinUIControl.GetPriceStuck, "resurgence"))
+        {
+            CoinUIControl.useStuckedCount++;
+            Select(null);
+            ClearHints();
+            mahjong.Shuffle(false, false);
+            mahjong.ResumeGame();
+            resultText.gameObject.SetActive(false);
+        }
+    }
+
+    private bool Pay(int price, string reason)
+    {
+        if (CoinUIControl.GetCoinCount < price)
+        {
+            overlay.GetCoinUI.OnClickShop();
+            return false;
+        }
+
+        PriveLio.Wallet.Gain("coin", -price, reason);
+        PriveLio.Wallet.Save();
+        overlay.GetCoinUI.InvalidateCoinCount();
+        return true;
     }
 
     private void OnEscape()

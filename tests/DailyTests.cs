@@ -55,6 +55,7 @@ public class DailyTests : IDisposable
         daily.SendMessage("OnClickPlay");
         PlaySceneHandler play = Scene.CurrentScene().GetComponent<PlaySceneHandler>();
         Assert.Equal("21-11", GameObject.Find("PlayScene/levelText").GetComponent<tk2dTextMesh>().text);
+        PriveLio.Wallet.Gain("coin", 100);
         play.SendMessage("OnClickHint");
         GameRun.Win(play.Game);
         Assert.Equal(Mahjong.GameState.WIN, play.Game.State);

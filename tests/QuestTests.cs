@@ -89,6 +89,7 @@ public class QuestTests
         Host.Run(70);
         Scene.CurrentScene().SendMessage("ResumeGame");
         Host.Run(59);
+        PriveLio.Wallet.Gain("coin", 100);
         Scene.CurrentScene().SendMessage("OnClickHint");
         Host.Run(59);
         Assert.Equal(STATE.NONE, quest.State);
