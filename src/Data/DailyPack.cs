@@ -7,7 +7,7 @@ namespace Data
     /// <summary>
     /// The daily levels of one month, one level per day; name is the month, "yyyy-MM".
     /// </summary>
-    public class DailyPack
+    public class DailyPack : Saved<DailyPack.Record>
     {
         public class Record
         {
@@ -17,9 +17,6 @@ namespace Data
 
         public string name;
         public Level[] levels;
-        public Record record = new Record();
-
-        string key;
 
         /// <summary>
         /// Whether the level of that day (zero-based) was first cleared on its own day.
@@ -45,21 +42,6 @@ namespace Data
                 record.clearDays[day] = today;
                 SaveContext();
             }
-        }
-
-        internal void LoadContext(string key)
-        {
-            this.key = key;
-            Record stored = Prefs.Read<Record>(key);
-            if (stored != null)
-            {
-                record = stored;
-            }
-        }
-
-        public void SaveContext()
-        {
-            Prefs.Write(key, record);
         }
     }
 }

@@ -3,7 +3,7 @@ namespace Data
     /// <summary>
     /// Player-wide record: the saved game, item use, achievements and settings.
     /// </summary>
-    public class GameData
+    public class GameData : Saved<GameData.Record>
     {
         public class Record
         {
@@ -32,29 +32,6 @@ namespace Data
             public bool isCollect5000Stars;
 
             public Setting setting = new Setting();
-        }
-
-        public Record record = new Record();
-
-        string key;
-
-        internal void LoadContext(string key)
-        {
-            this.key = key;
-            Record stored = Prefs.Read<Record>(key);
-            if (stored != null)
-            {
-                record = stored;
-            }
-            if (record.setting == null)
-            {
-                record.setting = new Setting();
-            }
-        }
-
-        public void SaveContext()
-        {
-            Prefs.Write(key, record);
         }
 
         public void DeleteSavedGame()

@@ -3,7 +3,7 @@ namespace Data
     /// <summary>
     /// One level: its board (8-digit tile strings, see global Level) and the player's record of it.
     /// </summary>
-    public class Level
+    public class Level : Saved<Level.Record>
     {
         public class Record
         {
@@ -19,27 +19,5 @@ namespace Data
         public int time;
         public string[] tiles;
         public string author;
-        public Record record = new Record();
-
-        // PlayerPrefs key of the record; null for a level that is not stored on its own (a saved game).
-        string key;
-
-        internal void LoadContext(string key)
-        {
-            this.key = key;
-            Record stored = Prefs.Read<Record>(key);
-            if (stored != null)
-            {
-                record = stored;
-            }
-        }
-
-        public void SaveContext()
-        {
-            if (key != null)
-            {
-                Prefs.Write(key, record);
-            }
-        }
     }
 }

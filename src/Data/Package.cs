@@ -3,7 +3,7 @@ namespace Data
     /// <summary>
     /// A pack of levels; display is its short name as shown and reported to analytics.
     /// </summary>
-    public class Package
+    public class Package : Saved<Package.Record>
     {
         public class Record
         {
@@ -15,9 +15,6 @@ namespace Data
         public string name;
         public string display;
         public Level[] levels;
-        public Record record = new Record();
-
-        string key;
 
         /// <summary>
         /// Levels cleared at least once.
@@ -36,21 +33,6 @@ namespace Data
                 }
                 return count;
             }
-        }
-
-        internal void LoadContext(string key)
-        {
-            this.key = key;
-            Record stored = Prefs.Read<Record>(key);
-            if (stored != null)
-            {
-                record = stored;
-            }
-        }
-
-        public void SaveContext()
-        {
-            Prefs.Write(key, record);
         }
     }
 }
