@@ -1,8 +1,9 @@
 using UnityEngine;
 
 /// <summary>
-/// The game's start: loads the data and opens the first scene; passes the back key on to the
-/// current scene.
+/// The game's start: loads the data, sets up sound from the saved settings, the ads and the
+/// quests, and opens the first scene; passes the back key on to the current scene and the trip to
+/// the background on to the play reminder.
 /// </summary>
 public class Director : MonoBehaviour
 {
