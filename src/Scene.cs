@@ -23,16 +23,8 @@ public static class Scene
     private static GameObject current;
     private static Stack<string> history = new Stack<string>();
     private static List<Popup> popups = new List<Popup>();
-    private static Runner runner;
 
     private const float TransitionSeconds = 0.3f;
-
-    /// <summary>
-    /// Runs the transitions' coroutines.
-    /// </summary>
-    private class Runner : MonoBehaviour
-    {
-    }
 
     public static GameObject CurrentScene()
     {
@@ -208,12 +200,7 @@ public static class Scene
             Open(name, param);
             return;
         }
-        if (runner == null)
-        {
-            runner = new GameObject("[Scene]").AddComponent<Runner>();
-            Object.DontDestroyOnLoad(runner.gameObject);
-        }
-        runner.StartCoroutine(CoChange(name, param, transition));
+        PriveLio.TaskManager.StartCoroutine(CoChange(name, param, transition));
     }
 
     private static Transition InterstitialOn(string name)
