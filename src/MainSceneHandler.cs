@@ -1,8 +1,7 @@
 using UnityEngine;
 
 /// <summary>
-/// The first scene: Play continues the saved game, or starts the first level of the first
-/// package that is open and not cleared yet; Daily opens the daily challenge.
+/// The first scene: Play opens the package list, Daily the daily challenge, Quest the quests.
 /// </summary>
 public class MainSceneHandler : MonoBehaviour, IGameScene
 {
@@ -30,35 +29,9 @@ public class MainSceneHandler : MonoBehaviour, IGameScene
     {
     }
 
-    /// <summary>
-    /// Over a saved game BoardContinuePopup asks first: Continue resumes it, New drops it and
-    /// starts the board, Cancel stays.
-    /// </summary>
     private void OnClickPlay()
     {
-        Data.Level[] levels = DataContainer<Data.Root>.Data.packages[0].levels;
-        int level = System.Array.FindIndex(levels, l => l.record.isOpened && l.record.clearCount == 0);
-        object board = new object[] { 0, level < 0 ? 0 : level, false };
-
-        Data.Level saved = DataContainer<Data.Root>.Data.gameData.record.savedLevel;
-        if (saved != null)
-        {
-            Scene.ShowPopup("BoardContinuePopup", null, result =>
-            {
-                if ((string)result == "Continue")
-                {
-                    Scene.ChangeTo("PlayScene", saved);
-                }
-                else if ((string)result == "New")
-                {
-                    DataContainer<Data.Root>.Data.gameData.DeleteSavedGame();
-                    Scene.ChangeTo("PlayScene", board);
-                }
-            });
-            return;
-        }
-
-        Scene.ChangeTo("PlayScene", board);
+        Scene.ChangeTo("PackageScene", null);
     }
 
     private void OnClickDaily()

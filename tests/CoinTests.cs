@@ -102,9 +102,10 @@ public class CoinTests
     }
 
     [Fact]
-    public void PaidBundleOpensItsThreePackagesAndShowsAsBought()
+    public void PaidBundleOpensItsThreePackagesInThePackageListAndShowsAsBought()
     {
-        OpenStore();
+        Scene.CurrentScene().SendMessage("OnClickPlay");
+        GameObject.Find("PackageScene/coinUI").SendMessage("OnClickShop");
         Store.Biller.PayNext(true);
 
         TapRow("lakemountainfirecoin_bundle1");
@@ -114,6 +115,7 @@ public class CoinTests
         Assert.Equal(new[] { true, true, true, false }, new[] { 5, 6, 7, 8 }.Select(p => Data.Root.Data.packages[p].record.isOpened));
         Assert.NotNull(GameObject.Find("StorePopup/itemRoot/lakemountainfirecoin_bundle1/mask"));
         Assert.Null(GameObject.Find("StorePopup/itemRoot/lakemountainfirecoin_bundle1/buyBtn"));
+        Assert.Null(GameObject.Find("PackageScene/list/mountain/lock"));
         GameRun.Restart();
         Assert.True(Data.Root.Data.packages[6].record.isOpened);
     }

@@ -65,6 +65,9 @@ public class DailyTests : IDisposable
         Assert.True(Day(11).IsSelected);
         Assert.Equal("jin", Day(11).transform.Find("clearMark").GetComponent<tk2dBaseSprite>().spriteName);
         Assert.Equal("Replay!", GameObject.Find("DailyScene/startText").GetComponent<tk2dTextMesh>().text);
+        Host.PressKey(KeyCode.Escape);
+        Host.Frame();
+        Assert.Equal("PackageScene", Scene.CurrentScene().name);
 
         GameRun.Restart();
         Assert.Equal(1, Data.Root.Data.dailyPacks[20].levels[10].record.clearCount);
@@ -138,15 +141,29 @@ public class DailyTests : IDisposable
         Assert.Null(Data.Root.Data.gameData.record.savedLevel);
     }
 
+    [Fact]
+    public void CalendarOpenedFromALevelListGoesBackToThatList()
+    {
+        Scene.CurrentScene().SendMessage("OnClickPlay");
+        GameRun.Tap("PackageScene/list/earth");
+        Scene.CurrentScene().SendMessage("OnClickDaily");
+        Assert.Equal("DailyScene", Scene.CurrentScene().name);
+
+        Host.PressKey(KeyCode.Escape);
+        Host.Frame();
+        GameRun.Tap("LevelScene/list/Level1");
+        Assert.Equal("2-1", GameObject.Find("PlayScene/levelText").GetComponent<tk2dTextMesh>().text);
+    }
+
     [Theory]
     [InlineData("OnClickYes", "PlayScene", "1-2", true)]
     [InlineData("OnClickNo", "PlayScene", "1-1", false)]
-    [InlineData("OnClickClose", "MainScene", null, true)]
+    [InlineData("OnClickClose", "LevelScene", null, true)]
     public void PlayOverASavedGameAsksToContinue(string answer, string scene, string level, bool saveKept)
     {
         LeaveASavedGame();
 
-        Scene.CurrentScene().SendMessage("OnClickPlay");
+        GameRun.PlayFromTheLists("water", 1);
         Assert.Equal("BoardContinuePopup", Scene.CurrentPopup().name);
         Scene.CurrentPopup().SendMessage(answer);
 

@@ -42,6 +42,24 @@ public static class GameRun
         return Play(new object[] { pack, level, false });
     }
 
+    /// <summary>
+    /// A touch on the object at that path.
+    /// </summary>
+    public static void Tap(string path)
+    {
+        GameObject.Find(path).GetComponent<tk2dUIItem>().SimulateClick();
+    }
+
+    /// <summary>
+    /// From the main scene, Play, then the package and the level (numbered as shown) tapped.
+    /// </summary>
+    public static void PlayFromTheLists(string package, int level)
+    {
+        Scene.CurrentScene().SendMessage("OnClickPlay");
+        Tap("PackageScene/list/" + package);
+        Tap("LevelScene/list/Level" + level);
+    }
+
     public static GameObject TileObject(Tile tile)
     {
         return GameObject.Find(string.Format("PlayScene/board/Tile_{0:D2}_{1:D2}_{2}", tile.Ground.x, tile.Ground.y, tile.LayerIndex));

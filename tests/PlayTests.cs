@@ -28,6 +28,31 @@ public class PlayTests
     }
 
     [Fact]
+    public void PackageAndLevelListsStartAnOpenLevelOfAnotherPackAndShowItsClear()
+    {
+        Scene.CurrentScene().SendMessage("OnClickPlay");
+        GameRun.Tap("PackageScene/list/lake");
+        Assert.Equal("PackageScene", Scene.CurrentScene().name);
+        Assert.NotNull(GameObject.Find("PackageScene/list/lake/lock"));
+
+        GameRun.Tap("PackageScene/list/earth");
+        GameRun.Tap("LevelScene/list/Level2");
+        Assert.Equal("LevelScene", Scene.CurrentScene().name);
+        GameRun.Tap("LevelScene/list/Level1");
+        Assert.Equal("2-1", GameObject.Find("PlayScene/levelText").GetComponent<tk2dTextMesh>().text);
+
+        GameRun.Win(Scene.CurrentScene().GetComponent<PlaySceneHandler>().Game);
+        Scene.CurrentPopup().SendMessage("OnClickClose");
+        Host.Run(3);
+        Assert.Equal("3", GameObject.Find("LevelScene/list/Level1/stars").GetComponent<tk2dTextMesh>().text);
+        Assert.Null(GameObject.Find("LevelScene/list/Level2/lock"));
+
+        Host.PressKey(KeyCode.Escape);
+        Host.Frame();
+        Assert.Equal("1/90", GameObject.Find("PackageScene/list/earth/cleared").GetComponent<tk2dTextMesh>().text);
+    }
+
+    [Fact]
     public void CoveredTileAndTileClosedOnBothSidesAreNotFree()
     {
         Tile left = NewTile(0, 0, 0), middle = NewTile(2, 0, 0), right = NewTile(4, 0, 0);
@@ -122,7 +147,7 @@ public class PlayTests
 
         Scene.ChangeTo("MainScene", null);
         GameRun.Restart();
-        Scene.CurrentScene().SendMessage("OnClickPlay");
+        GameRun.PlayFromTheLists("water", 1);
         Scene.CurrentPopup().SendMessage("OnClickYes");
         Mahjong resumed = Scene.CurrentScene().GetComponent<PlaySceneHandler>().Game;
 
