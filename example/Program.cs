@@ -16,7 +16,7 @@ using PriveLio.Promotion;
 /// <summary>
 /// The host: plays the engine's and the device's part. It creates the Director, runs frames,
 /// and reads one command a line from standard input (see the README):
-///   wait SECONDS | frame [N] | tap NAME | send METHOD [ARG] | back | scene NAME [ARGS…] | print | quit
+///   wait SECONDS | frame [N] | tap NAME [N] | send METHOD [ARG] | back | scene NAME [ARGS…] | print | quit
 /// and, for parts nothing in the game calls yet: match | signin | facebook post TEXT / login / permit / done / fail / refuse
 ///   | video (the rewarded video, as the store's video row asks for it)
 ///   | hcp REQUEST [JSON] | image PNG PACK FLOORS [FILE]
@@ -74,7 +74,7 @@ public static class Program
                 }
                 break;
             case "tap":
-                Tap(words[1]);
+                Tap(words[1], words.Length > 2 ? int.Parse(words[2]) : 1);
                 break;
             case "send":
                 Top().SendMessage(words[1], words.Length > 2 ? Parse(words[2]) : null);
@@ -286,18 +286,22 @@ public static class Program
     }
 
     /// <summary>
-    /// A touch on the named object, delivered through its tk2d UI item as tk2d delivers it.
+    /// A touch on the named object (the nth of that name, in the order printed), delivered through
+    /// its tk2d UI item as tk2d delivers it; a disabled collider takes no touch.
     /// </summary>
-    private static void Tap(string name)
+    private static void Tap(string name, int nth = 1)
     {
-        GameObject target = Find(Top().transform, name);
-        if (target == null)
+        List<GameObject> found = new List<GameObject>();
+        Find(Top().transform, name, found);
+        if (found.Count < nth)
         {
             Console.WriteLine("no active object named " + name);
             return;
         }
+        GameObject target = found[nth - 1];
         tk2dUIItem item = target.GetComponent<tk2dUIItem>();
-        if (item == null)
+        BoxCollider[] colliders = target.GetComponents<BoxCollider>();
+        if (item == null || (colliders.Length > 0 && !colliders[0].enabled))
         {
             Console.WriteLine(name + " takes no touch");
             return;
@@ -307,14 +311,19 @@ public static class Program
 
     private static GameObject Find(Transform root, string name)
     {
-        if (!root.gameObject.activeInHierarchy) return null;
-        if (root.name == name) return root.gameObject;
+        List<GameObject> found = new List<GameObject>();
+        Find(root, name, found);
+        return found.Count > 0 ? found[0] : null;
+    }
+
+    private static void Find(Transform root, string name, List<GameObject> found)
+    {
+        if (!root.gameObject.activeInHierarchy) return;
+        if (root.name == name) found.Add(root.gameObject);
         foreach (Transform child in root)
         {
-            GameObject found = Find(child, name);
-            if (found != null) return found;
+            Find(child, name, found);
         }
-        return null;
     }
 
     private static void Print()

@@ -186,6 +186,7 @@ public class DailySceneHandler : MonoBehaviour, IGameScene, IHandlerBase, IScrol
 			for (int i = 0; i < 31; ++i)
 			{
 				DayItem item = BMPool.GetItem("DayItem", calendarRoot.transform).GetComponent<DayItem>();
+				GameObjectExt.AddButton(item.gameObject, "OnClickDay");
 				item.onClickDay += OnClickDay;
 				item.gameObject.SetActive(false);
 				dayItems.Add(item);

@@ -15,8 +15,17 @@ public class HowToPlayPopupHandler : MonoBehaviour, IPopupWnd,IScrollLevel,IScro
     private GameObject leftBtn;
     [SerializeField]
     private GameObject blocker;
+    [SerializeField]
+    private GameObject[] pages;
 
     private int currentPageIndex;
+
+    private void Awake()
+    {
+        // The pages the prefab's pager holds.
+        pager.customPages = pages;
+        pager.PageCount = pages.Length;
+    }
 
     public void DoDataExchange()
     {

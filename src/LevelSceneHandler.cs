@@ -48,6 +48,7 @@ public class LevelSceneHandler : MonoBehaviour, IGameScene
             locked.transform.SetParent(row.transform, false);
             locked.SetActive(!levels[i].record.isOpened);
         }
+        PriveLio.GameObjectExt.AddButton(coinUI.gameObject, "OnClickShop");
         RefreshCoinUI();
     }
 

@@ -1,12 +1,18 @@
 using UnityEngine;
 
 /// <summary>
-/// The first scene: Play opens the package list, Daily the daily challenge, Quest the quests.
+/// The first scene: Play opens the package list, Daily the daily challenge, Quest the quests,
+/// Setting the settings.
 /// </summary>
 public class MainSceneHandler : MonoBehaviour, IGameScene
 {
     [SerializeField]
     private CoinUIControl coinUI;
+    /// <summary>
+    /// The button shown while ads are on.
+    /// </summary>
+    [SerializeField]
+    private GameObject adUI;
 
     public void OnEnterScene(object param)
     {
@@ -14,6 +20,7 @@ public class MainSceneHandler : MonoBehaviour, IGameScene
         {
             BMSoundHelper.PlayBGM("bgm_main", 0);
         }
+        PriveLio.GameObjectExt.AddButton(coinUI.gameObject, "OnClickShop");
         RefreshCoinUI();
     }
 
@@ -29,6 +36,11 @@ public class MainSceneHandler : MonoBehaviour, IGameScene
     {
     }
 
+    public void SwitchButtonLayout(bool isAdOn)
+    {
+        adUI.SetActive(isAdOn);
+    }
+
     private void OnClickPlay()
     {
         Scene.ChangeTo("PackageScene", null);
@@ -37,6 +49,11 @@ public class MainSceneHandler : MonoBehaviour, IGameScene
     private void OnClickDaily()
     {
         Scene.ChangeTo("DailyScene", new object[] { DailySceneHandler.PrevScene.NORMAL });
+    }
+
+    private void OnClickSetting()
+    {
+        Scene.ShowPopup("SettingPopup");
     }
 
     private void OnClickQuest()

@@ -19,6 +19,7 @@ public class PackageSceneHandler : MonoBehaviour, IGameScene
             BMSoundHelper.PlayBGM("bgm_main", 0);
         }
         UpdatePackageList();
+        PriveLio.GameObjectExt.AddButton(coinUI.gameObject, "OnClickShop");
         RefreshCoinUI();
     }
 

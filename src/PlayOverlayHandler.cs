@@ -20,6 +20,7 @@ public class PlayOverlayHandler : MonoBehaviour
         Instance = this;
         // The overlay root, which the store finds by its tag.
         gameObject.tag = "_OverlayRoot";
+        PriveLio.GameObjectExt.AddButton(coinUI.gameObject, "OnClickShop");
     }
 
     private void OnDestroy()

@@ -66,9 +66,7 @@ public class StorePopupHandler : MonoBehaviour, IPopupWnd
     {
         GameObject item = BMPool.GetItem(prefab, itemRoot);
         item.name = itemName;
-        tk2dUIItem button = item.AddComponent<tk2dUIItem>();
-        button.sendMessageTarget = item;
-        button.SendMessageOnClickMethodName = "OnClickItem";
+        PriveLio.GameObjectExt.AddButton(item, "OnClickItem");
         return item;
     }
 

@@ -17,7 +17,7 @@ public class CoinTests
 
     private static void OpenStore()
     {
-        GameObject.Find("MainScene/coinUI").SendMessage("OnClickShop");
+        GameRun.Tap("MainScene/coinUI");
     }
 
     private static void TapRow(string name)
@@ -48,6 +48,10 @@ public class CoinTests
         Assert.Equal(15, Wallet.GetItemCount("coin"));
         Assert.Equal("15", Text("PlayScene/overlay/coinUI/txtCoin"));
         Assert.Equal(1, play.Game.HintUsed);
+        Tile[] hinted = play.Game.Tiles.Where(t => GameRun.TileObject(t).transform.Find("Hint").gameObject.activeSelf).ToArray();
+        Assert.Equal(2, hinted.Length);
+        Assert.All(hinted, t => Assert.Equal(Tile.TileState.MATCHABLE, t.State));
+        Assert.Equal(hinted[0].ImageIndex, hinted[1].ImageIndex);
 
         play.SendMessage("OnClickHint");
         Assert.Equal(15, Wallet.GetItemCount("coin"));
@@ -105,7 +109,7 @@ public class CoinTests
     public void PaidBundleOpensItsThreePackagesInThePackageListAndShowsAsBought()
     {
         Scene.CurrentScene().SendMessage("OnClickPlay");
-        GameObject.Find("PackageScene/coinUI").SendMessage("OnClickShop");
+        GameRun.Tap("PackageScene/coinUI");
         Store.Biller.PayNext(true);
 
         TapRow("lakemountainfirecoin_bundle1");

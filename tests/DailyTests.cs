@@ -34,6 +34,11 @@ public class DailyTests : IDisposable
         return GameObject.Find("DailyScene/calendarRoot").GetComponentsInChildren<DayItem>().Single(d => d.Index == day - 1);
     }
 
+    private static void Tap(DayItem day)
+    {
+        day.GetComponent<tk2dUIItem>().SimulateClick();
+    }
+
     private static bool Shown(string path)
     {
         return Scene.CurrentScene().transform.Find(path).gameObject.activeSelf;
@@ -99,21 +104,26 @@ public class DailyTests : IDisposable
     }
 
     [Fact]
-    public void PastDayWithoutAVideoCannotStartATouchAgainUnselectsItAndBackLeaves()
+    public void PastDayWithoutAVideoCannotStartATouchAgainUnselectsItAndBackClosesTheHelpThenLeaves()
     {
         SDKManager.SetReady(false);
         OpenCalendar();
 
-        Day(2).SendMessage("OnClickDay");
+        Tap(Day(2));
         Assert.True(Day(2).IsSelected);
         Assert.False(Day(11).IsSelected);
         Assert.True(Shown("startIcon"));
         Assert.False(Shown("startBtn"));
 
-        Day(2).SendMessage("OnClickDay");
+        Tap(Day(2));
         Assert.False(Day(2).IsSelected);
         Assert.True(Shown("startBtnBlocker"));
 
+        Scene.CurrentScene().SendMessage("OnClickHelp");
+        Assert.Equal("DailyHelpPopup", Scene.CurrentPopup().name);
+        Host.PressKey(KeyCode.Escape);
+        Host.Frame();
+        Assert.Null(Scene.CurrentPopup());
         Host.PressKey(KeyCode.Escape);
         Host.Frame();
         Assert.Equal("MainScene", Scene.CurrentScene().name);
@@ -127,7 +137,7 @@ public class DailyTests : IDisposable
         Assert.Equal("八月", GameObject.Find("DailyScene/monthName").GetComponent<tk2dTextMesh>().text);
         Assert.Equal(DayItem.DayState.PAST, Day(31).State);
 
-        Day(31).SendMessage("OnClickDay");
+        Tap(Day(31));
         daily.SendMessage("OnClickPlay");
         Assert.Equal("DailyScene", Scene.CurrentScene().name);
         Host.Frame();

@@ -91,21 +91,6 @@ public class PlayTests
     }
 
     [Fact]
-    public void HintShowsAFreeMatchingPairAndCountsIt()
-    {
-        PlaySceneHandler play = GameRun.Play(0, 1);
-        PriveLio.Wallet.Gain("coin", 100);
-
-        play.SendMessage("OnClickHint");
-
-        Tile[] hinted = play.Game.Tiles.Where(t => GameRun.TileObject(t).transform.Find("Hint").gameObject.activeSelf).ToArray();
-        Assert.Equal(2, hinted.Length);
-        Assert.All(hinted, t => Assert.Equal(Tile.TileState.MATCHABLE, t.State));
-        Assert.Equal(hinted[0].ImageIndex, hinted[1].ImageIndex);
-        Assert.Equal(1, play.Game.HintUsed);
-    }
-
-    [Fact]
     public void ShuffleKeepsTheFacesAndLeavesAFreePair()
     {
         PlaySceneHandler play = GameRun.Play(0, 1);

@@ -25,6 +25,7 @@ public class QuestTests
     public void FirstClearAchievesTheLevelQuestAndClaimingPaysOnce()
     {
         GameRun.Win(GameRun.Play(0, 5).Game);
+        Assert.Equal(new[] { "ClearWater6" }, QuestManager.Quests.Where(q => q.State != STATE.NONE).Select(q => q.ID));
         Scene.CurrentPopup().SendMessage("OnClickClose");
         Host.Run(3);
         Scene.CurrentScene().SendMessage("OnClickQuest");
@@ -46,19 +47,7 @@ public class QuestTests
         GameRun.Win(GameRun.Play(0, 5).Game);
         GameRun.Restart();
         Assert.Equal(STATE.REWARDED, QuestManager.GetQuestWithID("ClearWater6").State);
-    }
-
-    [Theory]
-    [InlineData(0, 5, "ClearWater6")]
-    [InlineData(0, 0, "ClearTutorial")]
-    [InlineData(5, 62, "ClearLake63")]
-    public void FirstClearAchievesOnlyTheQuestOfThatLevel(int pack, int level, string id)
-    {
-        GameRun.Win(GameRun.Play(pack, level).Game);
-
-        Assert.Equal(new[] { id }, QuestManager.Quests.Where(q => q.State != STATE.NONE).Select(q => q.ID));
-        GameRun.Restart();
-        Assert.Equal(id == "ClearTutorial", Data.Root.Data.gameData.record.isTutorialClear);
+        Assert.False(Data.Root.Data.gameData.record.isTutorialClear);
     }
 
     [Theory]

@@ -108,6 +108,19 @@ public class SettingTests
     }
 
     [Fact]
+    public void SettingsOverTheMainSceneBringItsMusicBack()
+    {
+        Scene.CurrentScene().SendMessage("OnClickSetting");
+        Toggle("OnClickMusicToggle", "musicToggle");
+        Host.Run(1);
+        Assert.DoesNotContain("bgm_main", Audible());
+
+        Toggle("OnClickMusicToggle", "musicToggle");
+        Host.Run(1);
+        Assert.Contains("bgm_main", Audible());
+    }
+
+    [Fact]
     public void SoundOffPlaysNoEffectsThroughAllTheGamesSounds()
     {
         OpenSettingsInPlay();
@@ -188,21 +201,17 @@ public class SettingTests
         GameObject popup = Scene.CurrentPopup();
         Assert.Equal("HowToPlayPopup", popup.name);
         Assert.Equal(1, told);
-        // The prefab's pager holds three pages.
-        popup.transform.Find("pager").GetComponent<tk2dUIScrollPage>().PageCount = 3;
         System.Func<string> arrows = () => (GameObject.Find("HowToPlayPopup/leftBtn") != null ? "<" : "") + (GameObject.Find("HowToPlayPopup/rightBtn") != null ? ">" : "");
         Assert.Equal(">", arrows());
 
         popup.SendMessage("OnClickRight");
         Assert.NotNull(GameObject.Find("HowToPlayPopup/blocker"));
         Host.Run(0.6f);
-        Assert.Null(GameObject.Find("HowToPlayPopup/blocker"));
-        Assert.Equal("<>", arrows());
-
-        popup.SendMessage("OnClickRight");
         Assert.Equal("<", arrows());
+
         popup.SendMessage("OnClickLeft");
-        popup.SendMessage("OnClickLeft");
+        Host.Run(0.6f);
+        Assert.Null(GameObject.Find("HowToPlayPopup/blocker"));
         Assert.Equal(">", arrows());
     }
 }

@@ -14,5 +14,15 @@ namespace PriveLio
         {
             return new GameObject(typeof(T).Name).AddComponent<T>();
         }
+
+        /// <summary>
+        /// Makes the object a button, as a prefab's UI item does: a tap sends it the message.
+        /// </summary>
+        public static void AddButton(GameObject go, string method)
+        {
+            tk2dUIItem button = go.AddComponent<tk2dUIItem>();
+            button.sendMessageTarget = go;
+            button.SendMessageOnClickMethodName = method;
+        }
     }
 }
