@@ -17,7 +17,9 @@ using PriveLio.Promotion;
 /// The host: plays the engine's and the device's part. It creates the Director, runs frames,
 /// and reads one command a line from standard input (see the README):
 ///   wait SECONDS | frame [N] | tap NAME [N] | send METHOD [ARG] | back | scene NAME [ARGS…] | print | quit
-/// and, for parts nothing in the game calls yet: match | signin | facebook post TEXT / login / permit / done / fail / refuse
+///   | pause | resume (the app to the background and back)
+/// and, for parts nothing in the game calls yet: match TEXT N | signin | facebook post TEXT / login / permit / done / fail / refuse
+///   | notice N | spotlight NAME [ARGS…]
 ///   | video (the rewarded video, as the store's video row asks for it)
 ///   | hcp REQUEST [JSON] | image PNG PACK FLOORS [FILE]
 /// </summary>
@@ -83,12 +85,25 @@ public static class Program
                 Host.PressKey(KeyCode.Escape);
                 break;
             case "scene":
+            case "spotlight":
                 object[] args = new object[words.Length - 2];
                 for (int i = 0; i < args.Length; i++)
                 {
                     args[i] = Parse(words[i + 2]);
                 }
-                Scene.ChangeTo(words[1], args.Length > 0 ? args : null);
+                Scene.ChangeTo(words[1], args.Length > 0 ? args : null, words[0] == "spotlight" ? new HexagonSpotlightTransition() : null);
+                break;
+            case "pause":
+            case "resume":
+                Host.ApplicationPause(words[0] == "pause");
+                Console.WriteLine("notifications: " + PriveLio.Alarm.RegisterCount + " set so far, " + PriveLio.Alarm.Scheduled.Count + " waiting");
+                foreach (KeyValuePair<string, PriveLio.Alarm.Notification> alarm in PriveLio.Alarm.Scheduled)
+                {
+                    Console.WriteLine("  " + alarm.Key + " at " + alarm.Value.fireDate.ToString("yyyy-MM-dd HH:mm", CultureInfo.InvariantCulture) + ": " + alarm.Value.message);
+                }
+                break;
+            case "notice":
+                Scene.ShowPopup("CoinSystemNoticePopup", int.Parse(words[1]));
                 break;
             case "video":
                 if (!AdManager.IsPossibleToShowVideo())
@@ -106,7 +121,7 @@ public static class Program
                 Print();
                 break;
             case "match":
-                PlayMatch();
+                PlayMatch(string.Join(" ", words, 1, words.Length - 2), words[words.Length - 1] != "0");
                 break;
             case "signin":
                 SignIn();
@@ -132,9 +147,10 @@ public static class Program
 
     /// <summary>
     /// A match against the game service's second endpoint, played here: open, ready both sides,
-    /// a message each way, fin, a rematch both answer yes to, then the rival leaves.
+    /// a message each way (the rival's is given), fin, a rematch the player wants and the rival
+    /// answers as given, then the rival leaves.
     /// </summary>
-    private static void PlayMatch()
+    private static void PlayMatch(string rivalMessage, bool rivalRematch)
     {
         PlayGamesPlatform.InitializeInstance(new PlayGamesClientConfiguration.Builder().Build());
         Match.SetActive(new MatchGPGS101());
@@ -153,12 +169,12 @@ public static class Program
         rival.Send(MatchImplBase.ObjectToByteArray((byte)PACKET.READY, new MatchImplBase.ReadyPacket { userData = "rival", message = "go" }));
         Match.Send("my move");
         RivalGot(rival);
-        rival.Send(MatchImplBase.ObjectToByteArray((byte)PACKET.MSG, "your move"));
+        rival.Send(MatchImplBase.ObjectToByteArray((byte)PACKET.MSG, rivalMessage));
         Match.Fin("me won");
         RivalGot(rival);
         Match.ReMatch(true, again => Console.WriteLine("rematch: " + again + ", state " + MatchImplBase.State));
         RivalGot(rival);
-        rival.Send(MatchImplBase.ObjectToByteArray((byte)PACKET.REMATCH, 1));
+        rival.Send(MatchImplBase.ObjectToByteArray((byte)PACKET.REMATCH, rivalRematch ? 1 : 2));
         rival.Leave();
 
         Match.OnRecv -= recv;
@@ -175,22 +191,12 @@ public static class Program
     }
 
     /// <summary>
-    /// The social platform as the first scene sets it up (Play Games chosen), then a sign-in and
-    /// the frame after it, when the player's stats go to analytics.
+    /// A sign-in to the social platform that the start set up, then the frame after it, when the
+    /// player's stats go to analytics.
     /// </summary>
     private static void SignIn()
     {
-        SocialPlatformContext social = PriveLio.Context.SocialPlatformBase;
-        if (social == null)
-        {
-            GameObject go = new GameObject("SocialPlatformContext");
-            go.SetActive(false);
-            social = go.AddComponent<SocialPlatformContext>();
-            social.platform = SocialPlatformContext.PlatformID.GooglePlayGames;
-            go.SetActive(true);
-            Console.WriteLine("signed in silently: " + Social.localUser.authenticated);
-        }
-        social.Authenticate(ok => Console.WriteLine("sign-in: " + ok + " as " + Social.localUser.id));
+        PriveLio.Context.SocialPlatformBase.Authenticate(ok => Console.WriteLine("sign-in: " + ok + " as " + Social.localUser.id));
         Host.Frame();
         Wb.TjManager.Call sent = Wb.TjManager.calls[Wb.TjManager.calls.Count - 1];
         Console.WriteLine("analytics: " + sent.id + " " + string.Join(" ", sent.attributes));

@@ -1,8 +1,8 @@
 using UnityEngine;
 
 /// <summary>
-/// The game's start: loads the data, sets up sound from the saved settings, the ads and the
-/// quests, and opens the first scene; passes the back key on to the current scene and the trip to
+/// The game's start: loads the data, sets up sound from the saved settings, the ads, the quests and
+/// the social platform, and opens the first scene; passes the back key on to the current scene and the trip to
 /// the background on to the play reminder.
 /// </summary>
 public class Director : MonoBehaviour
@@ -37,6 +37,7 @@ public class Director : MonoBehaviour
         BMSoundHelper.EnableSFX = setting.isSoundOn;
 
         CreateQuests();
+        CreateSocialPlatform();
 
         Scene.ChangeTo("MainScene", null);
         // How long the start took, in milliseconds, for the remote-control tool.
@@ -74,6 +75,19 @@ public class Director : MonoBehaviour
                 manager.questObj.AddComponent(type);
             }
         }
+    }
+
+    /// <summary>
+    /// The social platform as the first scene holds it, with Google Play Games chosen; it signs in
+    /// silently when the last sign-in succeeded.
+    /// </summary>
+    private void CreateSocialPlatform()
+    {
+        GameObject go = new GameObject("SocialPlatformContext");
+        go.SetActive(false);
+        go.transform.parent = transform;
+        go.AddComponent<SocialPlatformContext>().platform = SocialPlatformContext.PlatformID.GooglePlayGames;
+        go.SetActive(true);
     }
 
     /// <summary>

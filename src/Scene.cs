@@ -10,7 +10,9 @@ using PriveLio.Promotion;
 /// the callback they were opened with. The back key reaches the top popup's OnEscape, or the
 /// scene's when none is open. A change runs through a transition when one is given, or through
 /// the interstitial one when the ad configuration asks for an interstitial on leaving the scene
-/// or entering the next; otherwise it is done at once. While locked, input is refused.
+/// or entering the next; otherwise it is done at once. While locked, input is refused. A scene that
+/// the engine loads in place of all others (the remote-control tool's LoadLevel) becomes the current
+/// scene too, entered with no parameter, with the scene it replaced on the way back.
 /// </summary>
 public static class Scene
 {
@@ -21,10 +23,17 @@ public static class Scene
     }
 
     private static GameObject current;
+    // The current scene's name, which stays known once the engine has destroyed the scene.
+    private static string currentName;
     private static Stack<string> history = new Stack<string>();
     private static List<Popup> popups = new List<Popup>();
 
     private const float TransitionSeconds = 0.3f;
+
+    static Scene()
+    {
+        SceneManager.sceneLoaded += OnSceneLoaded;
+    }
 
     public static GameObject CurrentScene()
     {
@@ -259,7 +268,31 @@ public static class Scene
         }
 
         SceneManager.LoadScene(name, LoadSceneMode.Additive);
+        Enter(name, param);
+    }
+
+    /// <summary>
+    /// Scene's own changes load additively; a single load has already destroyed the scene and
+    /// its popups.
+    /// </summary>
+    private static void OnSceneLoaded(UnityEngine.SceneManagement.Scene scene, LoadSceneMode mode)
+    {
+        if (mode != LoadSceneMode.Single)
+        {
+            return;
+        }
+        popups.Clear();
+        if (currentName != null && currentName != scene.name)
+        {
+            history.Push(currentName);
+        }
+        Enter(scene.name, null);
+    }
+
+    private static void Enter(string name, object param)
+    {
         current = GameObject.Find(name);
+        currentName = name;
 
         IGameScene handler = current.GetComponent<IGameScene>();
         if (handler != null)

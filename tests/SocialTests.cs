@@ -54,10 +54,11 @@ public class SocialTests
     }
 
     [Fact]
-    public void SignInSendsStatsAndIsSilentOnTheNextRun()
+    public void SignInSendsStatsAndIsSilentOnTheNextLaunch()
     {
+        Assert.False(Social.localUser.authenticated);
         bool? signedIn = null;
-        Context().Authenticate(ok => signedIn = ok);
+        PriveLio.Context.SocialPlatformBase.Authenticate(ok => signedIn = ok);
         Host.Frame();
 
         Assert.True(signedIn);
@@ -66,7 +67,7 @@ public class SocialTests
         Assert.Equal(Social.localUser.id, stat.attributes["label"]);
 
         GameRun.Restart();
-        SocialPlatformContext social = Context();
+        SocialPlatformContext social = PriveLio.Context.SocialPlatformBase;
         Assert.True(Social.localUser.authenticated);
         social.ShowLeaderboardUI();
         Assert.Equal("leaderboards", PlayGamesPlatform.Instance.ShownUI);

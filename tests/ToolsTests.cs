@@ -22,15 +22,23 @@ public class ToolsTests
     }
 
     [Fact]
-    public void HcpLoadsTheNamedSceneAndAnswersItsGraphAndTheBootTime()
+    public void HcpLoadsTheNamedSceneWhichIsEnteredAndAnswersItsGraphAndTheBootTime()
     {
-        Assert.Equal("", Hcp("LoadLevel", "{\"name\":\"PlayScene\"}"));
+        Hcp("LoadLevel", "{\"name\":\"NoSuchScene\"}");
+        Assert.Equal("MainScene", Scene.CurrentScene().name);
+
+        Assert.Equal("", Hcp("LoadLevel", "{\"name\":\"DailyScene\"}"));
         Host.Frame();
+        Assert.Equal("DailyScene", Scene.CurrentScene().name);
+        Assert.NotEmpty(Scene.CurrentScene().GetComponentsInChildren<DayItem>());
 
         string graph = Hcp("GetSceneGraph", "{}");
-        Assert.Contains("{\"name\":\"PlayScene\",\"active\":true,\"components\":[\"Transform\",\"PlaySceneHandler\"]", graph);
+        Assert.Contains("{\"name\":\"DailyScene\",\"active\":true,\"components\":[\"Transform\",\"DailySceneHandler\"]", graph);
         Assert.DoesNotContain("MainScene", graph);
         Assert.DoesNotContain("\n", graph);
+        Host.PressKey(KeyCode.Escape);
+        Host.Frame();
+        Assert.Equal("MainScene", Scene.CurrentScene().name);
         Assert.Matches("^\\{\"boottime\":\"[0-9,]+\\.[0-9]{2}\"\\}$", Hcp("GetPlatformPerformance", "{}"));
     }
 
