@@ -2,8 +2,8 @@ using UnityEngine;
 
 /// <summary>
 /// The game's start: loads the data, sets up sound from the saved settings, the ads, the quests and
-/// the social platform, and opens the first scene; passes the back key on to the current scene and the trip to
-/// the background on to the play reminder.
+/// the social platform, and opens the first scene; passes the back key on to the current scene and
+/// the trip to the background on to the play reminder.
 /// </summary>
 public class Director : MonoBehaviour
 {
