@@ -140,6 +140,35 @@ public class MatchTests
     }
 
     [Fact]
+    public void PacketOfATypeTheMatchNeverSendsIsRefused()
+    {
+        RoomPeer rival = Playing("p_2");
+        object received = null;
+        System.Action<object> onRecv = m => received = m;
+        Match.OnRecv += onRecv;
+
+        Assert.Throws<System.Runtime.Serialization.SerializationException>(() => rival.Send(Packet(PACKET.MSG, new Match.User())));
+        Match.OnRecv -= onRecv;
+
+        Assert.Null(received);
+    }
+
+    [Fact]
+    public void OpponentLeavingInTheFrameAfterBothAreReadyClosesWithoutTheReadyCallback()
+    {
+        RoomPeer rival = Opened("p_2");
+        rival.Send(Packet(PACKET.READY, new MatchImplBase.ReadyPacket { userData = "rival", message = "hello" }));
+        bool called = false;
+        Match.Ready("me", "hi", (u, m) => called = true);
+
+        rival.Leave();
+        Host.Frame();
+
+        Assert.False(called);
+        Assert.False(Match.IsOpen);
+    }
+
+    [Fact]
     public void OpponentLeavingClosesTheMatch()
     {
         RoomPeer rival = Playing("p_2");

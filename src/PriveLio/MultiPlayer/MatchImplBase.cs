@@ -1,6 +1,7 @@
 using System;
 using System.IO;
 using UnityEngine;
+using System.Runtime.Serialization;
 using System.Runtime.Serialization.Formatters.Binary;
 using PriveLio.Diagnostics;
 
@@ -99,6 +100,9 @@ public class MatchImplBase
             State = STATE.PLAY;
             TaskManager.DoNextFrame(()=> 
             {
+                // A match closed before this frame has dropped the callback.
+                if(readyCallback==null)
+                    return;
                 readyCallback(Match.Opponent,opponentReadyMessage);
                 readyCallback=null;
             }, 1);
@@ -237,10 +241,30 @@ public class MatchImplBase
         using (var memStream = new MemoryStream())
         {
             var binForm = new BinaryFormatter();
+            binForm.Binder = new PacketBinder();
             memStream.Write(arrBytes, offset, arrBytes.Length-offset);
             memStream.Seek(0, SeekOrigin.Begin);
             var obj = binForm.Deserialize(memStream);
             return obj;
+        }
+    }
+
+    /// <summary>
+    /// The bytes come from the other device, so only what a match sends is made from them: its
+    /// ReadyPacket, and primitives, strings and their arrays. Any other type is refused.
+    /// </summary>
+    sealed class PacketBinder : SerializationBinder
+    {
+        public override Type BindToType(string assemblyName, string typeName)
+        {
+            if(typeName == typeof(ReadyPacket).FullName)
+                return typeof(ReadyPacket);
+            // A name that carries an assembly (a generic argument's) loads nothing.
+            Type type = typeName.IndexOf(',') < 0 ? typeof(object).Assembly.GetType(typeName) : null;
+            Type element = (type != null && type.IsArray) ? type.GetElementType() : type;
+            if(element != null && (element.IsPrimitive || element == typeof(string)))
+                return type;
+            throw new SerializationException("Match packet of a type it never sends: " + typeName);
         }
     }
 

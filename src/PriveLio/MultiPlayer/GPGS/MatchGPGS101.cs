@@ -78,7 +78,8 @@ public class MatchGPGS101 : MatchImplBase , RealTimeMultiplayerListener
     public void OnLeftRoom()
     {
         Debugger.Log ("MatchGPGS101.OnLeftRoom");
-        if(State != STATE.NONE)
+        // While opening, this answers OpenImpl leaving the previous room: the new match goes on.
+        if(State != STATE.NONE && State != STATE.OPEN)
             Platform.SafeCallback<bool>(Close,false);
     }
 
