@@ -203,7 +203,8 @@ public class BMSound : ScriptableObject
         {
             for (int i = 0; i < clipsForBGM.Count; i++) 
             {
-                clipsForBGM[i].GetPlayer(0).volume = value;
+                if (clipsForBGM[i] != null)
+                    clipsForBGM[i].GetPlayer(0).volume = value;
             }
         }
     }
@@ -282,7 +283,11 @@ public class BMSound : ScriptableObject
         HOTween.Complete("BGM_Fade_" + channel);
         if (useFade )
         {
-            // Order: fade the previous clip to 0 over 0.5 s, pause 0.3 s, start the new clip,
+            // The clip already playing on this channel goes on playing.
+            if (prevClip == curClip && curClip.IsPlaying)
+                return;
+
+            // Order: fade the previous clip to 0 over 0.5 s, pause 0.3 s, start the new clip silent,
             // tween it to volume over 0.5 s, then stop the previous clip. That is up to 1.3 s in
             // total.
             Sequence sequenceTween = new Sequence(new SequenceParms().Id("BGM_Fade_" + channel));
@@ -298,7 +303,7 @@ public class BMSound : ScriptableObject
                 sequenceTween.AppendInterval(0.3f);
             }
 			sequenceTween.AppendCallback (delegate {
-                curClip.Play(volume, loop);
+                curClip.Play(0f, loop);
 				});
             sequenceTween.Append(HOTween.To(
                 curClip.GetPlayer(0), 
@@ -323,8 +328,8 @@ public class BMSound : ScriptableObject
 
     public void StopBGM(int channel = 0, bool useFade = true, float fadeTime = 0.5f)
     {
-        // Unknown channels are a no-op. A known channel is expected to hold a clip.
-        if (clipsForBGM.Count <= channel)
+        // Unknown channels, and channels padded but never given a clip, are a no-op.
+        if (clipsForBGM.Count <= channel || clipsForBGM[channel] == null)
             return;
 
         ClipInfo clip = clipsForBGM[channel];

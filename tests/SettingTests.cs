@@ -148,12 +148,30 @@ public class SettingTests
         GameRun.Play(0, 0);
         Host.Run(0.3f);
         Assert.Equal(new[] { "bgm_main" }, Audible());
-        Host.Run(1.2f);
+        Host.Run(0.8f);
+        Assert.InRange(Object.FindObjectsOfType<AudioSource>().Single(s => s.clip.name == "bgm_play").volume, 0.1f, 0.9f);
+        Host.Run(0.4f);
 
         List<AudioSource> playing = Object.FindObjectsOfType<AudioSource>().Where(s => s.isPlaying).ToList();
         Assert.Equal(new[] { "bgm_play" }, playing.Select(s => s.clip.name));
         Assert.Equal(1f, playing[0].volume);
         Assert.False(BMSoundHelper.IsPlaying("bgm_main"));
+
+        BMSoundHelper.PlayBGM("bgm_play");
+        Host.Run(1.5f);
+        Assert.Equal(new[] { "bgm_play" }, Audible());
+    }
+
+    [Fact]
+    public void StopBgmAllStopsEveryChannelPastOnesNeverGivenAClip()
+    {
+        BMSoundHelper.PlayBGM("bgm_play", 2);
+        Host.Run(1.5f);
+
+        BMSound.Instance.StopBGMAll();
+        Host.Run(1);
+
+        Assert.DoesNotContain(Audible(), c => c.StartsWith("bgm_"));
     }
 
     [Theory]
