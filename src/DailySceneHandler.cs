@@ -136,6 +136,7 @@ public class DailySceneHandler : MonoBehaviour, IGameScene, IHandlerBase, IScrol
 		Director.isDailyAd = false;
 
 		isFromLevelScene = false;
+		prevScene = PrevScene.NORMAL;
 
 		PrepareCalendar();
 
@@ -336,9 +337,8 @@ public class DailySceneHandler : MonoBehaviour, IGameScene, IHandlerBase, IScrol
 		int daysOfMonth = calendar.GetDaysInMonth(year, month);
 		int dayOfFirst = (int)calendar.GetDayOfWeek(current);
 
-        // The current culture's month name must be a key of monthNameNative, or the lookup throws
-        // KeyNotFoundException. Only the two sets of names built in Awake are present.
-        monthName.text = monthNameNative[CultureInfo.CurrentCulture.DateTimeFormat.GetMonthName(month)];
+        // The month is named in English, a key of monthNameNative, whatever the device's language.
+        monthName.text = monthNameNative[CultureInfo.InvariantCulture.DateTimeFormat.GetMonthName(month)];
 		yearTxt.text = string.Format("{0}", year);
 
 		if (currentSelected != null)
@@ -580,10 +580,7 @@ public class DailySceneHandler : MonoBehaviour, IGameScene, IHandlerBase, IScrol
 
         // The icon marks days that need a video. The text shifts right to make room for it.
         startIcon.SetActive(!today && !cleared);
-        if (!SDKManager.IsAdReady("add_energy_mfzs"))
-        {
-            startBtn.SetActive(today || cleared);
-        }
+        startBtn.SetActive(today || cleared || SDKManager.IsAdReady("add_energy_mfzs"));
 
         startText.transform.localPosition = (!today && !cleared) ? (new Vector3(0.27f, -0.06f, -0.5f)) : (new Vector3(-0.11f, -0.06f, -0.5f));
         startText.text = cleared ? "Replay!" : "Play!";

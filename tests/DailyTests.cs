@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using System.Linq;
 using UnityEngine;
 using Xunit;
@@ -127,6 +128,36 @@ public class DailyTests : IDisposable
         Host.PressKey(KeyCode.Escape);
         Host.Frame();
         Assert.Equal("MainScene", Scene.CurrentScene().name);
+    }
+
+    [Fact]
+    public void TodayCanStartOnceAVideoHasLoadedAfterAPastDayHidTheStartButton()
+    {
+        SDKManager.SetReady(false);
+        OpenCalendar();
+        Tap(Day(2));
+        Assert.False(Shown("startBtn"));
+
+        SDKManager.SetReady(true);
+        Tap(Day(11));
+
+        Assert.True(Shown("startBtn"));
+    }
+
+    [Fact]
+    public void CalendarNamesTheMonthInAnyDeviceLanguage()
+    {
+        CultureInfo culture = CultureInfo.CurrentCulture;
+        CultureInfo.CurrentCulture = new CultureInfo("fr-FR");
+        try
+        {
+            OpenCalendar();
+            Assert.Equal("九月", GameObject.Find("DailyScene/monthName").GetComponent<tk2dTextMesh>().text);
+        }
+        finally
+        {
+            CultureInfo.CurrentCulture = culture;
+        }
     }
 
     [Fact]
