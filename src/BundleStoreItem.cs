@@ -302,6 +302,13 @@ public class BundleStoreItem : BMRecycler
     /// </summary>
     private void CoinAnimation(Action callback = null, int count = 3)
     {
+        // With no store popup on top there is no counter to fly to: the purchase goes on at once.
+        if (Scene.CurrentPopup() == null || Scene.CurrentPopup().GetComponent<StorePopupHandler>() == null)
+        {
+            if (callback != null)
+                callback();
+            return;
+        }
         Scene.CurrentPopup().GetComponent<StorePopupHandler>().SetCoinUI(true, false);
 
         Transform itemTr = subItem.transform;

@@ -179,9 +179,9 @@ public class CoinUIControl : MonoBehaviour
 	public tk2dTextMesh txtCoin;
 
 	/// <summary>
-	/// Static, so only the first instance to wake subscribes; later instances share that one flag.
+	/// Whether this counter listens to the wallet, so each one subscribes and unsubscribes only itself.
 	/// </summary>
-	static bool regist = false;
+	bool regist = false;
 
 	GameObject resCoinDownObj;
 	GameObject prevCoinObj;
@@ -233,7 +233,7 @@ public class CoinUIControl : MonoBehaviour
 		}
 	}
 	
-	// A destroyed counter stops listening, and the next one to wake listens instead.
+	// A destroyed counter stops listening.
 	void OnDestroy()
 	{
 		Wallet.itemChangedCallback -= OnMsgItemChange;
@@ -275,7 +275,6 @@ public class CoinUIControl : MonoBehaviour
 			Wallet.itemChangedCallback += OnMsgItemChange;
 		}
 		
-		// Unsubscribing clears the shared static flag, so another instance may subscribe again.
 		if(!isActive && regist)
 		{
 			regist = false;

@@ -36,7 +36,7 @@ public class MahjongAlarm
 			System.DateTime fireDate;
 			if (System.DateTime.TryParse(fireDateStr, out fireDate))
 			{
-				canSet = (System.DateTime.Now - fireDate).Days > 1;
+				canSet = (System.DateTime.Now - fireDate).TotalDays > 1;
 			}
 		}
 

@@ -50,6 +50,24 @@ public class QuestTests
         Assert.False(Data.Root.Data.gameData.record.isTutorialClear);
     }
 
+    [Fact]
+    public void QuestUnregisteredAndRegisteredAgainIsTrackedAndPaysAgain()
+    {
+        Quest quest = QuestManager.GetQuestWithID("ClearWater6");
+        QuestManager.Unregister(quest);
+        QuestManager.Register(quest);
+
+        GameRun.Win(GameRun.Play(0, 5).Game);
+        Scene.CurrentPopup().SendMessage("OnClickClose");
+        Host.Run(3);
+        Scene.CurrentScene().SendMessage("OnClickQuest");
+        int coins = Wallet.GetItemCount("coin");
+        Claim("ClearWater6");
+
+        Assert.Equal(STATE.REWARDED, quest.State);
+        Assert.Equal(coins + 10, Wallet.GetItemCount("coin"));
+    }
+
     [Theory]
     [InlineData(97, STATE.ACHIEVED)]
     [InlineData(96, STATE.NONE)]

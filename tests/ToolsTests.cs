@@ -40,6 +40,13 @@ public class ToolsTests
         Host.Frame();
         Assert.Equal("MainScene", Scene.CurrentScene().name);
         Assert.Matches("^\\{\"boottime\":\"[0-9,]+\\.[0-9]{2}\"\\}$", Hcp("GetPlatformPerformance", "{}"));
+
+        // The engine's build settings list the scenes by build index.
+        Host.BuildScenes = new List<string> { "MainScene", "QuestScene" };
+        Hcp("LoadLevel", "{\"index\":\"1\"}");
+        Host.BuildScenes = new List<string>();
+        Host.Frame();
+        Assert.Equal("QuestScene", Scene.CurrentScene().name);
     }
 
     [Fact]
@@ -135,6 +142,12 @@ public class ToolsTests
 
         Host.ApplicationPause(false);
         Assert.Empty(PriveLio.Alarm.Scheduled);
+
+        // A fire date stored yesterday, left by a run that ended in the background, is more than a day past.
+        PlayerPrefs.SetString("ALARM_FIRE_DATE", DateTime.Now.Date.AddDays(-1).ToString("yyyy/MM/dd 00:00:00"));
+        Host.ApplicationPause(true);
+        Assert.Single(PriveLio.Alarm.Scheduled);
+        Host.ApplicationPause(false);
 
         Data.Root.Data.gameData.record.setting.isNotificationOn = false;
         Host.ApplicationPause(true);

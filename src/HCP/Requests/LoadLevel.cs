@@ -22,9 +22,8 @@ namespace HCP.Requests
             }
             else
             {
-                // The index is a string, so the string overload treats it as a scene name or path,
-                // not a build index.
-                SceneManager.LoadScene(this.Index);
+                // The index comes as a string and loads the scene of that build index.
+                SceneManager.LoadScene(int.Parse(this.Index));
             }
 
             return new Responses.StringResponse();

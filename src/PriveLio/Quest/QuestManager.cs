@@ -106,6 +106,7 @@ namespace PriveLio.Quest
                 quest.OnChangeState -= OnChangeState;
                 if (quest.State == STATE.NONE)
                     quest.EndTracking();
+                quests.Remove(quest);
             }
         }
         public static System.Func<Quest, IEnumerator> OnAchievedQuest;
