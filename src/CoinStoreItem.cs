@@ -162,8 +162,8 @@ public class CoinStoreItem : BMRecycler
 		else
 		{
 			// Price comes from the float table, so 1.99f prints as "$1.99".
-			this.buttonText.text = "$" + coinTable[this.CoinAmount];
-			this.buttonDownText.text = "$" + coinTable[this.CoinAmount];
+			this.buttonText.text = "$" + coinTable[this.CoinAmount].ToString(System.Globalization.CultureInfo.InvariantCulture);
+			this.buttonDownText.text = "$" + coinTable[this.CoinAmount].ToString(System.Globalization.CultureInfo.InvariantCulture);
 			this.itemImage.SetSprite(coinSpriteTable[this.CoinAmount]);
 			this.buttonDownSprite.SetSprite("btn_green_p");
 			this.buttonUpSprite.SetSprite("btn_green");

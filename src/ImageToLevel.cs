@@ -72,7 +72,10 @@ public static class ImageToLevel
                 // 0..19.
                 TextureScale.Point(texture_level1, LEVEL_SIZE*2, LEVEL_SIZE*2);
 
-                List<string> level1 = TextureToTileData(NormalizeColor(texture_level1), floorCount);
+                Texture2D texture_normalized = NormalizeColor(texture_level1);
+                List<string> level1 = TextureToTileData(texture_normalized, floorCount);
+                UnityEngine.Object.DestroyImmediate(texture_normalized);
+                UnityEngine.Object.DestroyImmediate(texture_level1);
 
                 // data build
                 Dictionary<string, object> dict1 = new Dictionary<string, object>();

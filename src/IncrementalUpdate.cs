@@ -25,7 +25,8 @@ public static class IncrementalUpdate
                 isNewInstall = true;
             }
             
-            System.DateTime now = System.DateTime.Now;
+            // UTC, as the date it is compared with below.
+            System.DateTime now = System.DateTime.UtcNow;
             if(isNewInstall)
             {
                 PlayerPrefs.SetString(id, now.ToString());
