@@ -87,6 +87,8 @@ public class MatchTests
 
         Match.Send(new[] { 3, 4 });
         rival.Send(Packet(PACKET.MSG, "your turn"));
+        // A type the match never sends is not made from the other device's bytes.
+        Assert.Throws<System.Runtime.Serialization.SerializationException>(() => rival.Send(Packet(PACKET.MSG, new Match.User())));
         Match.OnRecv -= onRecv;
 
         Assert.Equal(new[] { 3, 4 }, Got(rival, PACKET.MSG));
@@ -137,20 +139,6 @@ public class MatchTests
 
         Assert.Equal(again, rematch);
         Assert.Equal(STATE.OPENED, MatchImplBase.State);
-    }
-
-    [Fact]
-    public void PacketOfATypeTheMatchNeverSendsIsRefused()
-    {
-        RoomPeer rival = Playing("p_2");
-        object received = null;
-        System.Action<object> onRecv = m => received = m;
-        Match.OnRecv += onRecv;
-
-        Assert.Throws<System.Runtime.Serialization.SerializationException>(() => rival.Send(Packet(PACKET.MSG, new Match.User())));
-        Match.OnRecv -= onRecv;
-
-        Assert.Null(received);
     }
 
     [Fact]
