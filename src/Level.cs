@@ -272,9 +272,7 @@ public class Level
 
         if (hiddenCount > 0)
         {
-            List<Tile> shuffleTiles = new List<Tile>();
-
-            shuffleTiles = GenerateRandomTileSet(tileSet, this.tilePool, hiddenCount);
+            List<Tile> shuffleTiles = GenerateRandomTileSet(tileSet, this.tilePool, hiddenCount);
 
             foreach (Tile tile in tileSet)
             {

@@ -13,14 +13,14 @@ public class Mahjong : ITileListener
     {
         public int Compare(Tile t1, Tile t2)
         {
-            int index = t1.LayerIndex;
-            int layerIndex = t2.LayerIndex;
+            int firstLayer = t1.LayerIndex;
+            int secondLayer = t2.LayerIndex;
 
-            if (index > layerIndex)
+            if (firstLayer > secondLayer)
             {
                 return 1;
             }
-            if (index == layerIndex)
+            if (firstLayer == secondLayer)
             {
                 return 0;
             }
@@ -409,10 +409,10 @@ public class Mahjong : ITileListener
 
             // Copies get image 0 and no listener, so marking them matched during the simulation
             // never touches the live tiles or the view.
-            Tile temp = new Tile();
-            temp.Init(0, tile.Ground, tile.LayerIndex, null);
+            Tile copy = new Tile();
+            copy.Init(0, tile.Ground, tile.LayerIndex, null);
 
-            shuffleTiles.Add(temp);
+            shuffleTiles.Add(copy);
             imageIndices.Add(tile.ImageIndex);
         }
 
@@ -439,7 +439,7 @@ public class Mahjong : ITileListener
         System.Collections.Generic.List<Tile> layeredTiles = null;
         System.Collections.Generic.List<Tile> highestLayer = null;
 
-        System.Collections.Generic.List<int> imgRand = null;
+        System.Collections.Generic.List<int> pickedIndices = null;
 
         PriveLio.Diagnostics.Debugger.Assert(matchables.Count > 0, "Mahjong.Shuffle :: matchables Count is 0.");
 
@@ -468,10 +468,10 @@ public class Mahjong : ITileListener
                     if (highestLayer.Count >= 2)
                     {
                         // 랜덤 두 개
-                        imgRand = Enumerable.Range(0, highestLayer.Count).OrderBy(x => rnd.Next()).Take(2).ToList();
+                        pickedIndices = Enumerable.Range(0, highestLayer.Count).OrderBy(x => rnd.Next()).Take(2).ToList();
 
-                        tile1 = highestLayer[imgRand[0]];
-                        tile2 = highestLayer[imgRand[1]];
+                        tile1 = highestLayer[pickedIndices[0]];
+                        tile2 = highestLayer[pickedIndices[1]];
                     }
                     else
                     {
@@ -497,10 +497,10 @@ public class Mahjong : ITileListener
             }
             else
             {
-                imgRand = Enumerable.Range(0, matchables.Count).OrderBy(x => rnd.Next()).Take(2).ToList();
+                pickedIndices = Enumerable.Range(0, matchables.Count).OrderBy(x => rnd.Next()).Take(2).ToList();
 
-                tile1 = matchables[imgRand[0]];
-                tile2 = matchables[imgRand[1]];
+                tile1 = matchables[pickedIndices[0]];
+                tile2 = matchables[pickedIndices[1]];
             }
 
             PriveLio.Diagnostics.Debugger.Assert(tile1 != tile2, "Mahjong.Shuffle - tile1, tile2 is same one");
@@ -511,7 +511,7 @@ public class Mahjong : ITileListener
             int imgIndex = imageIndices[UnityEngine.Random.Range(0, imageIndices.Count)];
             imageIndices.Remove(imgIndex);
 
-            int imgIndex2 = 0;
+            int pairImgIndex = 0;
 
             PriveLio.Diagnostics.Debugger.Assert(imageIndices.Count > 0, "Mahjong.Shuffle :: imageIndices Count is 0 (Line 326).");
 
@@ -519,21 +519,21 @@ public class Mahjong : ITileListener
             // other image needs its exact duplicate.
             if (imgIndex >= 35 && imgIndex <= 38)
             {
-                imgIndex2 = imageIndices.Find(i => i >= 35 && i <= 38);
+                pairImgIndex = imageIndices.Find(i => i >= 35 && i <= 38);
             }
             else if (imgIndex >= 39 && imgIndex <= 42)
             {
-                imgIndex2 = imageIndices.Find(i => i >= 39 && i <= 42);
+                pairImgIndex = imageIndices.Find(i => i >= 39 && i <= 42);
             }
             else
             {
-                imgIndex2 = imageIndices.Find(i => i == imgIndex);
+                pairImgIndex = imageIndices.Find(i => i == imgIndex);
             }
 
-            imageIndices.Remove(imgIndex2);
+            imageIndices.Remove(pairImgIndex);
 
             tile1.Shuffle(imgIndex);
-            tile2.Shuffle(imgIndex2);
+            tile2.Shuffle(pairImgIndex);
 
             tile1.Matched();
             tile2.Matched();
@@ -776,8 +776,6 @@ public class Mahjong : ITileListener
 
     private bool IsAllTileMatched()
     {
-        bool result = true;
-
         foreach (TileLayer layer in layers)
         {
             if (layer.IsAllTileMatched() == false)
@@ -786,18 +784,18 @@ public class Mahjong : ITileListener
             }
         }
 
-        return result;
+        return true;
     }
 
     private System.Collections.Generic.List<Tile> GetMatchableTiles()
     {
-        System.Collections.Generic.List<Tile> matched = new System.Collections.Generic.List<Tile>();
+        System.Collections.Generic.List<Tile> matchableTiles = new System.Collections.Generic.List<Tile>();
         foreach (TileLayer layer in layers)
         {
-            matched.AddRange(layer.GetMatchableTiles());
+            matchableTiles.AddRange(layer.GetMatchableTiles());
         }
 
-        return matched;
+        return matchableTiles;
     }
 
     /// <summary>
@@ -814,7 +812,7 @@ public class Mahjong : ITileListener
         }
 
         System.Random rnd = new System.Random();
-        System.Collections.Generic.List<int> eulRand = Enumerable.Range(0, matchables.Count).OrderBy(x => rnd.Next()).Take(matchables.Count).ToList();
+        System.Collections.Generic.List<int> randomOrder = Enumerable.Range(0, matchables.Count).OrderBy(x => rnd.Next()).Take(matchables.Count).ToList();
 
         Tile target = null;
         Tile pairTile = null;
@@ -823,7 +821,7 @@ public class Mahjong : ITileListener
 
         do
         {
-            target = matchables[eulRand[index]];
+            target = matchables[randomOrder[index]];
 
             switch (target.Type)
             {
