@@ -9,26 +9,26 @@ using UnityEngine;
 /// </summary>
 public class CircularQuene<T> : List<T>
 {
-    private int count;
+    private int limit;
 
     public int MaxCount
     {
-        get { return count; }
-        set { count = value; }
+        get { return limit; }
+        set { limit = value; }
     }
 
     public CircularQuene(int maxCount)
     {
-        count = maxCount;
+        limit = maxCount;
     }
 
     /// <summary>
     /// This hides List.Add, so calls made through a List&lt;T&gt; reference skip the limit.
     /// </summary>
-    public new void Add(T variable)
+    public new void Add(T item)
     {
-        base.Add(variable);
-        if(Count > count)
+        base.Add(item);
+        if(Count > limit)
         {
             RemoveAt(0);
         }

@@ -212,7 +212,6 @@ public static class ImageToLevel
 
     private static bool IsContainLocation(List<Vector2> target, int w, int h)
     {
-        bool result = false;
         foreach (Vector2 p in target)
         {
             int tw = (int)p.x;
@@ -234,7 +233,7 @@ public static class ImageToLevel
                 return true;
             }
         }
-        return result;
+        return false;
     }
     /// <summary>
     /// rgb색상 정규화
@@ -244,19 +243,19 @@ public static class ImageToLevel
     {
         // Channels round to 0 or 1 and alpha is forced to 1, so (0.6, 0.3, 0.8) becomes (1, 0, 1).
         Color[] colors = texture.GetPixels();
-        Color[] colors2 = new Color[colors.Length];
+        Color[] normalizedColors = new Color[colors.Length];
         for (int i = 0; i < colors.Length; i++)
         {
             Color c = colors[i];
-            Color c1 = new Color(Mathf.Round(c.r), Mathf.Round(c.g), Mathf.Round(c.b), 1);
-            colors2[i] = c1;
+            Color rounded = new Color(Mathf.Round(c.r), Mathf.Round(c.g), Mathf.Round(c.b), 1);
+            normalizedColors[i] = rounded;
         }
 
-        Texture2D texture2 = new Texture2D(texture.width, texture.height);
-        texture2.filterMode = FilterMode.Bilinear;
-        texture2.wrapMode = TextureWrapMode.Clamp;
-        texture2.SetPixels(colors2);
+        Texture2D normalizedTexture = new Texture2D(texture.width, texture.height);
+        normalizedTexture.filterMode = FilterMode.Bilinear;
+        normalizedTexture.wrapMode = TextureWrapMode.Clamp;
+        normalizedTexture.SetPixels(normalizedColors);
 
-        return texture2;
+        return normalizedTexture;
     }
 }
