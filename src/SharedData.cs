@@ -6,49 +6,41 @@ public static class SharedData {
 	public static void Sync()
 	{
 		BMCommon.SharedDataAndroid.Sync();
-		return;
 	}
 	
 	public static int GetInt(string key)
 	{
-		int num = BMCommon.SharedDataAndroid.GetInt(key);
-		return num;
+		return BMCommon.SharedDataAndroid.GetInt(key);
 	}
 	
 	public static void SetInt(string key, int value)
 	{
 		BMCommon.SharedDataAndroid.SetInt(key, value);
-		return;
 	}
 	
 	public static string GetString(string key)
 	{
-		var obj2 = BMCommon.SharedDataAndroid.GetString(key);
-		return obj2;
+		return BMCommon.SharedDataAndroid.GetString(key);
 	}
 	
 	public static void SetString(string key, string value)
 	{
 		BMCommon.SharedDataAndroid.SetString(key, value);
-		return;
 	}
 	
 	public static float GetFloat(string key)
 	{
-		float num = BMCommon.SharedDataAndroid.GetFloat(key);
-		return num;
+		return BMCommon.SharedDataAndroid.GetFloat(key);
 	}
 	
 	public static void SetFloat(string key, float value)
 	{
 		BMCommon.SharedDataAndroid.SetFloat(key, value);
-		return;
 	}
 	
 	public static bool HasKey(string key)
 	{
-		bool flag = BMCommon.SharedDataAndroid.HasKey(key);
-		return flag;
+		return BMCommon.SharedDataAndroid.HasKey(key);
 	}
 	
 	/// <summary>
@@ -57,18 +49,15 @@ public static class SharedData {
 	public static void Save()
 	{
 		BMCommon.SharedDataAndroid.Save();
-		return;
 	}
 	
 	public static void DeleteKey(string key)
 	{
 		BMCommon.SharedDataAndroid.DeleteKey(key);
-		return;
 	}
 	
 	public static void DeleteAll()
 	{
 		BMCommon.SharedDataAndroid.DeleteAll();
-		return;
 	}
 }

@@ -3,25 +3,21 @@
 /// wins.
 /// </summary>
 public class Singleton<T> where T : class, new() {
-	// Fields
 	protected static T instance;
 	
-	// Properties
 	public static T Instance
 	{
 		get
 		{
 			// Created on first read.
-			if (Singleton<T>.instance == null) {
-					T local0 = new T();
-					Singleton<T>.instance = local0;
+			if (instance == null) {
+					instance = new T();
 			}
 
-			return Singleton<T>.instance;
+			return instance;
 		}
 	}
 	
-	// Constructors
 	public Singleton()
 	{
 	}
