@@ -243,18 +243,18 @@ public class ClearPopupHandler : MonoBehaviour, IPopupWnd, IHandlerBase
 		//每次选关增加Key统计功能
 		var kv = new Dictionary<string, string>();
 		kv.Add("success", index.ToString());
-		string keyId_1 = "NORMAL_" + packName;
+		string packEventKey = "NORMAL_" + packName;
 		// The level key assumes 90 levels per pack. For example, pack 2, level 5 gives L_185,
 		// because index is 1-based.
-		string keyId_2 = "L_" + (packIndex * 90 + index);
+		string levelKey = "L_" + (packIndex * 90 + index);
 
-		Wb.TjManager.Instance.TJCustomEvent(keyId_1, kv);
+		Wb.TjManager.Instance.TJCustomEvent(packEventKey, kv);
         //关卡结束 
         
-        Wb.TjManager.Instance.FinishLevel( keyId_2, "");
+        Wb.TjManager.Instance.FinishLevel( levelKey, "");
 
 		Debug.Log("通常关卡闯关成功，上报数据");
-		Debug.Log("key1:" + keyId_2);
+		Debug.Log("key1:" + levelKey);
 	}
 
 	
@@ -265,9 +265,9 @@ public class ClearPopupHandler : MonoBehaviour, IPopupWnd, IHandlerBase
 		{
 			if ((bool)isPositive)
 			{
-				Scene.ShowPopup("RatePopup", null, (obj) => {
-					// obj is unboxed with a cast, so the callback must always pass a bool.
-					if ((bool)obj)
+				Scene.ShowPopup("RatePopup", null, (accepted) => {
+					// accepted is unboxed with a cast, so the callback must always pass a bool.
+					if ((bool)accepted)
 					{
 						PriveLio.Store.UncleBill.OpenStore();
 						
@@ -285,8 +285,8 @@ public class ClearPopupHandler : MonoBehaviour, IPopupWnd, IHandlerBase
 			}
 			else
 			{
-				Scene.ShowPopup("FeedbackPopup", null, (obj) => {
-					if ((bool)obj)
+				Scene.ShowPopup("FeedbackPopup", null, (accepted) => {
+					if ((bool)accepted)
 					{
 						BMCommon.Share.SendFeedback();
 					}
@@ -685,14 +685,14 @@ public class ClearPopupHandler : MonoBehaviour, IPopupWnd, IHandlerBase
 
 				animationCoinList.Add(tempObj);
 
-				Vector3[] cb = {
+				Vector3[] pathPoints = {
 					new Vector3( FirstPos.x - 1f,  FirstPos.y + 1f, -50.1f),
 					new Vector3( toV.x, toV.y, -50.1f),
 					
 			};
 				// Coins launch staggered, 0.2 s apart, starting at 0.5 s. Each arcs up and left by
 				// one unit before flying to the coin UI. The fixed z of -50.1 keeps them in front.
-				anim.Insert((float)i * 0.2f + 0.5f, HOTween.To(tempObj.transform, 1f, new TweenParms().Prop("position", new PlugVector3Path(cb, EaseType.EaseOutCubic, PathType.Curved))));
+				anim.Insert((float)i * 0.2f + 0.5f, HOTween.To(tempObj.transform, 1f, new TweenParms().Prop("position", new PlugVector3Path(pathPoints, EaseType.EaseOutCubic, PathType.Curved))));
 			}
 		}
 
