@@ -31,9 +31,9 @@ public class CoinUIControl : MonoBehaviour
 					// and the table stays unloaded.
 					string[] lineComps = lines[i].Split(","[0]);
 
-					int[] numArrays = new int[]{int.Parse(lineComps[0]), int .Parse(lineComps[1]), int.Parse(lineComps[2]), int.Parse(lineComps[3])};
+					int[] rowValues = new int[]{int.Parse(lineComps[0]), int .Parse(lineComps[1]), int.Parse(lineComps[2]), int.Parse(lineComps[3])};
 
-					coinCondition[i] = new CoinCondition(numArrays);
+					coinCondition[i] = new CoinCondition(rowValues);
 				}
 			}	
 
@@ -257,7 +257,7 @@ public class CoinUIControl : MonoBehaviour
 		
 		// The game is resumed only from the close callback, so it stays paused while the store is
 		// open.
-		Scene.ShowPopup("StorePopup", null, delegate(object raram){
+		Scene.ShowPopup("StorePopup", null, delegate(object result){
 			if(playScene != null)
 			{
 				playScene.ResumeGame();

@@ -582,7 +582,7 @@ public class DailySceneHandler : MonoBehaviour, IGameScene, IHandlerBase, IScrol
         startIcon.SetActive(!today && !cleared);
         startBtn.SetActive(today || cleared || SDKManager.IsAdReady("add_energy_mfzs"));
 
-        startText.transform.localPosition = (!today && !cleared) ? (new Vector3(0.27f, -0.06f, -0.5f)) : (new Vector3(-0.11f, -0.06f, -0.5f));
+        startText.transform.localPosition = !today && !cleared ? new Vector3(0.27f, -0.06f, -0.5f) : new Vector3(-0.11f, -0.06f, -0.5f);
         startText.text = cleared ? "Replay!" : "Play!";
     }
 
