@@ -24,11 +24,11 @@ public class IOSSwitch : tk2dUIBaseItemControl
 
 	public bool canButtonBeHeldDown = true;
 
-	public UnityEngine.Color frontBgColor = UnityEngine.Color.white;
+	public Color frontBgColor = Color.white;
 
-	public UnityEngine.Color bgBackOffColor = UnityEngine.Color.gray;
+	public Color bgBackOffColor = Color.gray;
 
-	public UnityEngine.Color bgBackOnColor = new UnityEngine.Color(0.29803923f, 0.84313726f, 0.39215687f, 1f);
+	public Color bgBackOnColor = new Color(0.29803923f, 0.84313726f, 0.39215687f, 1f);
 
 	public bool showOffScaleTween = true;
 
@@ -36,7 +36,7 @@ public class IOSSwitch : tk2dUIBaseItemControl
 
 	public float handlerOffsetX = 0.1f;
 
-	private UnityEngine.Vector3 startTouchPos = OUTOFSCREEN_POS;
+	private Vector3 startTouchPos = OUTOFSCREEN_POS;
 
 	private tk2dBaseSprite.Anchor anchorML = tk2dBaseSprite.Anchor.MiddleLeft;
 
@@ -53,7 +53,7 @@ public class IOSSwitch : tk2dUIBaseItemControl
 	/// <summary>
 	/// Sentinel meaning that no press start has been recorded.
 	/// </summary>
-	private static UnityEngine.Vector3 OUTOFSCREEN_POS = UnityEngine.Vector3.one * -9999f;
+	private static Vector3 OUTOFSCREEN_POS = Vector3.one * -9999f;
 
 	public tk2dSprite bgFront;
 
@@ -63,17 +63,17 @@ public class IOSSwitch : tk2dUIBaseItemControl
 
 	public bool useOnOverlay;
 
-	private UnityEngine.Camera cam;
+	private Camera cam;
 
-	private UnityEngine.Vector2 handlerSmallSize;
+	private Vector2 handlerSmallSize;
 
-	private UnityEngine.Vector2 handlerWideSize;
+	private Vector2 handlerWideSize;
 
-	private UnityEngine.Vector2 tweenTargetScale;
+	private Vector2 tweenTargetScale;
 
-	private UnityEngine.Vector2 tweenStartingScale;
+	private Vector2 tweenStartingScale;
 
-	private UnityEngine.Vector3 handlerPos;
+	private Vector3 handlerPos;
 
 	private Tweener tweener;
 
@@ -211,16 +211,16 @@ public class IOSSwitch : tk2dUIBaseItemControl
 		isPressed = false;
 		startTouchPos = OUTOFSCREEN_POS;
 		FixHandlerColliderBounds();
-		handler.GetComponent<tk2dUIItem>().sendMessageTarget = base.gameObject;
+		handler.GetComponent<tk2dUIItem>().sendMessageTarget = gameObject;
 		// Shrinking back is eight times slower than growing. With the default 0.05s it takes 0.4s.
-		_handlerScaleTweenSec = handlerScaleTweenSec * 8f;
+		_handlerScaleTweenSec = handlerScaleTweenSec * SCALE_UP_TWEEN_MULTIPLE;
 		if (_handlerScaleTweenSec <= 0f)
 		{
 			handler.dimensions = handlerSmallSize;
-			handler.anchor = ((!isOn) ? anchorML : anchorMR);
-			UnityEngine.Vector3 zero = handlerPos;
-			zero.x = ((!isOn) ? (0f - handlerSmallPosX) : handlerSmallPosX);
-			handler.transform.localPosition = zero;
+			handler.anchor = isOn ? anchorMR : anchorML;
+			Vector3 restPos = handlerPos;
+			restPos.x = isOn ? handlerSmallPosX : -handlerSmallPosX;
+			handler.transform.localPosition = restPos;
 		}
 		else
 		{
@@ -262,11 +262,11 @@ public class IOSSwitch : tk2dUIBaseItemControl
 		{
 			return;
 		}
-		SWITCH_STATE sWITCH_STATE = GetSwitchState();
+		SWITCH_STATE switchState = GetSwitchState();
 		// Acts only when the drag points to the opposite side of the current state.
-		if ((!IsOn || sWITCH_STATE != SWITCH_STATE.ON) && (IsOn || sWITCH_STATE != SWITCH_STATE.OFF))
+		if ((!IsOn || switchState != SWITCH_STATE.ON) && (IsOn || switchState != SWITCH_STATE.OFF))
 		{
-			switch (sWITCH_STATE)
+			switch (switchState)
 			{
 			case SWITCH_STATE.ON:
 				IsOn = true;
@@ -296,25 +296,25 @@ public class IOSSwitch : tk2dUIBaseItemControl
 				cam = Scene.SceneCamera;
 			}
 		}
-		UnityEngine.Vector3 vector = cam.ScreenToWorldPoint(Input.mousePosition);
+		Vector3 touchPos = cam.ScreenToWorldPoint(Input.mousePosition);
 		// The first frame of a press records the start point. ButtonUp resets it to the sentinel
 		// so the next press starts fresh.
 		if (startTouchPos == OUTOFSCREEN_POS)
 		{
-			startTouchPos = vector;
+			startTouchPos = touchPos;
 		}
 		// The pointer must move more than 0.3 world units sideways from where the press began
 		// before it counts as a drag.
-		if (Mathf.Abs(vector.x - startTouchPos.x) > 0.3f)
+		if (Mathf.Abs(touchPos.x - startTouchPos.x) > 0.3f)
 		{
-			if (vector.x - base.transform.position.x > 0f)
+			if (touchPos.x - transform.position.x > 0f)
 			{
 				// Clearing the target stops the handler's tap message once a drag has decided the
 				// state. ButtonUp restores the target.
 				handler.GetComponent<tk2dUIItem>().sendMessageTarget = null;
 				return SWITCH_STATE.ON;
 			}
-			if (vector.x - base.transform.position.x < 0f)
+			if (touchPos.x - transform.position.x < 0f)
 			{
 				handler.GetComponent<tk2dUIItem>().sendMessageTarget = null;
 				return SWITCH_STATE.OFF;
@@ -330,18 +330,18 @@ public class IOSSwitch : tk2dUIBaseItemControl
 		{
 			// When on, bgFront shrinks to zero and exposes the coloured bgBack behind it. When
 			// off, it grows back to full size.
-			UnityEngine.Vector3 vector = ((!state) ? UnityEngine.Vector3.one : UnityEngine.Vector3.zero);
-			TweenParms tweenParms = new TweenParms().Prop("localScale", vector).Ease(EaseType.EaseOutQuad);
+			Vector3 targetScale = state ? Vector3.zero : Vector3.one;
+			TweenParms tweenParms = new TweenParms().Prop("localScale", targetScale).Ease(EaseType.EaseOutQuad);
 			HOTween.To(bgFront.transform, 0.3f, tweenParms);
 		}
 	}
 
 	private void AnimateSwitchHandler(bool _isOn)
 	{
-		UnityEngine.Vector3 p = handlerPos;
+		Vector3 p = handlerPos;
 		// During the slide the handler is still wide. For example, with a bgBack width of 2, a
 		// handler width of 0.5 and an offset of 0.1, this gives 2 - 1 - 0.2 = 0.8.
-		p.x = ((!_isOn) ? (0f - handlerWidePosX) : handlerWidePosX);
+		p.x = _isOn ? handlerWidePosX : -handlerWidePosX;
 		TweenParms tweenParms = new TweenParms().Prop("localPosition", p).Id("iOSSwitch").Ease(EaseType.EaseInOutQuad)
 			.OnStart(delegate
 			{
@@ -349,23 +349,23 @@ public class IOSSwitch : tk2dUIBaseItemControl
 			})
 			.OnComplete(delegate
 			{
-				handler.anchor = ((!_isOn) ? anchorML : anchorMR);
+				handler.anchor = _isOn ? anchorMR : anchorML;
 				// After the slide the anchor is swapped to the matching edge. With the same
 				// numbers the resting x is 2 - 0.5 - 0.1 = 1.4.
-				p.x = ((!_isOn) ? (0f - handlerSmallPosX) : handlerSmallPosX);
+				p.x = _isOn ? handlerSmallPosX : -handlerSmallPosX;
 				handler.transform.localPosition = p;
 				FixHandlerColliderBounds();
 			});
 		tweener = HOTween.To(handler.transform, handlerMovingTweenSec, tweenParms);
-		tweenParms = new TweenParms().Prop("color", (!_isOn) ? bgBackOffColor : bgBackOnColor).Ease(EaseType.EaseInOutQuad);
-		HOTween.To(bgBack, 0.15f, tweenParms);
+		tweenParms = new TweenParms().Prop("color", _isOn ? bgBackOnColor : bgBackOffColor).Ease(EaseType.EaseInOutQuad);
+		HOTween.To(bgBack, ANIMATION_SEC, tweenParms);
 	}
 
 	private void FixHandlerColliderBounds()
 	{
 		// Changing the anchor moves the rendered sprite relative to its transform, so the collider
 		// centre is recomputed from the renderer bounds.
-		UnityEngine.Vector3 center = handler.gameObject.GetComponent<Renderer>().bounds.center;
+		Vector3 center = handler.gameObject.GetComponent<Renderer>().bounds.center;
 		center -= handler.transform.position;
 		handler.GetComponent<BoxCollider>().center = center;
 	}
@@ -376,7 +376,7 @@ public class IOSSwitch : tk2dUIBaseItemControl
 		// Elapsed time is added after the yield, so the first frame draws the start size (t = 0).
 		while (tweenTimeElapsed < _handlerScaleTweenSec)
 		{
-			handler.dimensions = UnityEngine.Vector2.Lerp(tweenStartingScale, tweenTargetScale, tweenTimeElapsed / _handlerScaleTweenSec);
+			handler.dimensions = Vector2.Lerp(tweenStartingScale, tweenTargetScale, tweenTimeElapsed / _handlerScaleTweenSec);
 			yield return null;
 			tweenTimeElapsed += tk2dUITime.deltaTime;
 		}
@@ -400,17 +400,16 @@ public class IOSSwitch : tk2dUIBaseItemControl
 
 	private void InitData()
 	{
-		float x = Scene.GetRenderBound(handler.gameObject).size.x;
-		float x2 = Scene.GetRenderBound(bgBack.gameObject).size.x;
+		float handlerWidth = Scene.GetRenderBound(handler.gameObject).size.x;
+		float backWidth = Scene.GetRenderBound(bgBack.gameObject).size.x;
 		handlerPos = handler.transform.localPosition;
-		handlerWidePosX = x2 - x * 2f - Mathf.Abs(handlerOffsetX) * 2f;
-		handlerSmallPosX = x2 - x - handlerOffsetX;
+		handlerWidePosX = backWidth - handlerWidth * 2f - Mathf.Abs(handlerOffsetX) * 2f;
+		handlerSmallPosX = backWidth - handlerWidth - handlerOffsetX;
 		bgFront.gameObject.SetActive(showOffScaleTween);
 		handlerSmallSize = handler.dimensions;
 		// The pressed handler is 20% wider than its resting size and keeps the same height.
-		float x3 = handler.dimensions.x * 1.2f;
-		UnityEngine.Vector2 dimensions = handler.dimensions;
-		handlerWideSize = new UnityEngine.Vector2(x3, dimensions.y);
+		float wideWidth = handler.dimensions.x * 1.2f;
+		handlerWideSize = new Vector2(wideWidth, handler.dimensions.y);
 		tweenTargetScale = handler.dimensions;
 		tweenStartingScale = handler.dimensions;
 	}
