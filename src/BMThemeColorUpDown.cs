@@ -50,7 +50,7 @@ public class BMThemeColorUpDown : BMThemeBase
 	protected override void Awake()
 	{
 		base.Awake();
-		this.colorUpDown = base.GetComponent<tk2dUIColorUpDown>();
+		this.colorUpDown = GetComponent<tk2dUIColorUpDown>();
 	}
 
 	public override bool Change(string themeName)
@@ -69,7 +69,7 @@ public class BMThemeColorUpDown : BMThemeBase
 		this.colorUpDown.UpColor = themeItemColorUpDown.color;
 		this.colorUpDown.downColor = themeItemColorUpDown.downColor;
 		// DontRequireReceiver lets this run when no component handles OnChangeTheme.
-		base.gameObject.SendMessage("OnChangeTheme", null, SendMessageOptions.DontRequireReceiver);
+		gameObject.SendMessage("OnChangeTheme", null, SendMessageOptions.DontRequireReceiver);
 		return true;
 	}
 }

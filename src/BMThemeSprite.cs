@@ -52,7 +52,7 @@ public class BMThemeSprite : BMThemeBase
 	protected override void Awake()
 	{
 		base.Awake();
-		this.sprite = base.GetComponent<tk2dBaseSprite>();
+		this.sprite = GetComponent<tk2dBaseSprite>();
 	}
 
 	public override bool Change(string themeName)

@@ -38,6 +38,6 @@ public class BMThemeTK2DText : BMThemeBase
 	protected override void Awake()
 	{
 		base.Awake();
-		this.textMesh = base.GetComponent<tk2dTextMesh>();
+		this.textMesh = GetComponent<tk2dTextMesh>();
 	}
 }

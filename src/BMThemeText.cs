@@ -38,6 +38,6 @@ public class BMThemeText : BMThemeBase
 	protected override void Awake()
 	{
 		base.Awake();
-		this.textMesh = base.GetComponent<TextMesh>();
+		this.textMesh = GetComponent<TextMesh>();
 	}
 }
