@@ -457,7 +457,6 @@ public class CoinStoreItem : BMRecycler
 					break;
 				}
 		}
-		return;
 	}
 
 	private void OnClickAdfreeIcon()

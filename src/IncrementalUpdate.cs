@@ -48,10 +48,9 @@ public static class IncrementalUpdate
         return false;
     }
 
-    static int GetSeedIdx(int index)
+    static int GetSeedIdx(int days)
     {
-        string seed = "";
-        seed = PriveLio.Profile.ADID;
+        string seed = PriveLio.Profile.ADID;
         byte[] asciiBytes = ASCIIEncoding.ASCII.GetBytes(seed);
 
         int adIdInt = 0;
@@ -60,8 +59,6 @@ public static class IncrementalUpdate
 
         // The days value must be positive, or this divides by zero. An ADID byte sum of 1000 with
         // 7 days gives an offset of 6.
-        int result = adIdInt % index;
-
-        return result;
+        return adIdInt % days;
     }
 }

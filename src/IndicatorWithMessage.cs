@@ -82,13 +82,13 @@ public class IndicatorWithMessage : MonoBehaviour {
     {
         if(instance == null)
         {
-            GameObject ogj = new GameObject("__IndicatorWithMessage__");
-            RectTransform rect = ogj.AddComponent<RectTransform>();
-            Canvas canvas = ogj.AddComponent<Canvas>();
+            GameObject indicatorObject = new GameObject("__IndicatorWithMessage__");
+            RectTransform rect = indicatorObject.AddComponent<RectTransform>();
+            Canvas canvas = indicatorObject.AddComponent<Canvas>();
             canvas.renderMode = RenderMode.ScreenSpaceOverlay;
             // AddComponent on an active object runs Awake at once, so Message exists before Show
             // assigns Text.
-            instance = ogj.AddComponent<IndicatorWithMessage>();
+            instance = indicatorObject.AddComponent<IndicatorWithMessage>();
         }        
     }
 }
