@@ -27,7 +27,7 @@ namespace PriveLio.Promotion
 		private string networkInConfig;
 		private string networkAdapterName;
 		private BannerView admob;
-		private AdMobBannerImpl.Status status = AdMobBannerImpl.Status.None;
+		private Status status = Status.None;
 
 		public AdMobBannerImpl(bool bannerOnBottom, string adMobId) : base()
 		{

@@ -207,10 +207,9 @@ namespace PriveLio.Promotion
         {
             Debugger.Log("AdMobVideoImpl] OnAdOpening");
             float curTime = Time.realtimeSinceStartup;
-            float _showInvokeTime = showInvokeTime;
             // Logs the time from Show to opening. For example, Show at 12.0 s and opening at 12.8
             // s gives 0.8.
-            DWATTHelper.logEvent("impression_v3", "delay", targetZone, networkAdapterName, AdType, curTime - _showInvokeTime);
+            DWATTHelper.logEvent("impression_v3", "delay", targetZone, networkAdapterName, AdType, curTime - showInvokeTime);
 
             // iOS 의 경우, AdMob 이 main thread 가 아닐 수도 있기에, 안전하게, main thread 로 넘겨 처리한다.
             TaskManager.ExecuteOnMainThread(() =>

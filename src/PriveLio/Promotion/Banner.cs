@@ -35,24 +35,24 @@ namespace PriveLio.Promotion
 		
         public static Banner Create(string stype, string key1, bool bannerOnBottom = true)
         {
-            Banner video = null;
+            Banner banner = null;
 
             // Every call builds an AdMob banner; stype is passed only as the network name and key1
             // as the ad unit id.
-            video = new AdMobBannerImpl(stype, bannerOnBottom, key1);
+            banner = new AdMobBannerImpl(stype, bannerOnBottom, key1);
 
-            Debugger.Assert(video != null, "Banner.Create Fail : UnknownType " + stype);
-            if (video != null)
+            Debugger.Assert(banner != null, "Banner.Create Fail : UnknownType " + stype);
+            if (banner != null)
             {
                 // The listener is attached here, so a banner constructed directly has a null
                 // admanagerCallback.
-                video.admanagerCallback = new AdManagerCallbackListener();
+                banner.admanagerCallback = new AdManagerCallbackListener();
 				// The base field is set here as well, since the subclass keeps its own onBottom
 				// copy.
-				video.bannerOnBottom = bannerOnBottom;
-                Debugger.Log(video.GetType().Name + "] Banner.Create");
+				banner.bannerOnBottom = bannerOnBottom;
+                Debugger.Log(banner.GetType().Name + "] Banner.Create");
             }
-            return video;
+            return banner;
         }
 
         public virtual void Reload()

@@ -31,13 +31,13 @@ public class Interstitial {
     /// </summary>
     public static Interstitial Create(string stype, string key1, string[] pID)
     {
-        Interstitial p = null;
+        Interstitial interstitial = null;
         
-        p = new AdMobInterstitialImpl(key1,pID);
+        interstitial = new AdMobInterstitialImpl(key1,pID);
         
-        Debugger.Assert(p != null, "Interstitial.Create Fail : UnknownType " + stype );
-        p.admanagerCallback = new AdManagerCallbackListener();
-        return p;        
+        Debugger.Assert(interstitial != null, "Interstitial.Create Fail : UnknownType " + stype );
+        interstitial.admanagerCallback = new AdManagerCallbackListener();
+        return interstitial;        
     }
 
     /// <summary>

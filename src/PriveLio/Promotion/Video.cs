@@ -34,20 +34,20 @@ public class Video {
     /// </summary>
     public static Video Create( string stype, string key1, string[] pID)
     {
-        Video p = null;
+        Video video = null;
 
-        p = new AdMobVideoImpl(stype, key1, pID);
+        video = new AdMobVideoImpl(stype, key1, pID);
 
         
-        Debugger.Assert(p != null, "Video.Create Fail : UnknownType " + stype);
+        Debugger.Assert(video != null, "Video.Create Fail : UnknownType " + stype);
 
-        if (p != null)
+        if (video != null)
         {
-            p.zoneId = key1;
+            video.zoneId = key1;
             Debugger.Log(stype + ":" + key1 + "] Video.Create Done");
         }
 
-        return p;        
+        return video;        
     }
 
     public virtual void Destroy()

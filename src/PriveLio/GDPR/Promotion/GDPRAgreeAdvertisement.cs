@@ -11,7 +11,7 @@ namespace PriveLio.GDPR.Promotion
 
             var userSet = new Dictionary<string, string>();
             userSet.Add("gdpr_consent_available", "true");
-            userSet.Add("gdpr", (isAgreed == false) ? "0" : "1");
+            userSet.Add("gdpr", isAgreed ? "1" : "0");
             MobileAds.SetUserSettings(userSet);
         }
     }
