@@ -16,7 +16,7 @@ public static class Match
     public static User Opponent;
 
     private static bool isMaster = false;
-    public static bool IsMaster { get { return Match.isMaster; } set { Match.isMaster = value; } }
+    public static bool IsMaster { get { return isMaster; } set { isMaster = value; } }
     /// <summary>
     /// TypeName, IsOpen and every relay method go through impl, so they throw until SetActive has
     /// run.
@@ -68,7 +68,7 @@ public static class Match
     public static void Open (int _gameVariant, System.Action<bool> callback)
     {
         // Stored before opening, so gameVariant is already set when the callback runs.
-        Match.gameVariant = _gameVariant;
+        gameVariant = _gameVariant;
         impl.Open (_gameVariant, callback);
     }
 
@@ -83,7 +83,7 @@ public static class Match
     public static void Send (object msg)
     {
         impl.Send (msg);
-        Match.FireOnSend (msg);
+        FireOnSend (msg);
     }
 
     public static void ReMatch (bool answer, System.Action<bool> callback)
@@ -103,26 +103,26 @@ public static class Match
 
     private static void FireOnSend (object msg)
     {
-        if (Match.OnSend != null)
-            Match.OnSend (msg);
+        if (OnSend != null)
+            OnSend (msg);
     }
 
     private static void FireOnRecv (object msg)
     {
-        if (Match.OnRecv != null)
-            Match.OnRecv (msg);
+        if (OnRecv != null)
+            OnRecv (msg);
     }
 
     private static void FireOnFin (object msg)
     {
-        if (Match.OnFin != null)
-            Match.OnFin (msg);
+        if (OnFin != null)
+            OnFin (msg);
     }
 
     private static void FireOnClose (bool opponent)
     {
-        if (Match.OnClose != null)
-            Match.OnClose (opponent);
+        if (OnClose != null)
+            OnClose (opponent);
     }
 }
 }

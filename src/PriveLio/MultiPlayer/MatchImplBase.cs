@@ -152,10 +152,10 @@ public class MatchImplBase
         this.rematchCallback = callback;
         SendInternal((byte)PACKET.REMATCH,Match.Me.rematchAnswer);
         if(Match.Opponent.rematchAnswer == 1 || Match.Opponent.rematchAnswer == 2) {
-            bool re = Match.Me.rematchAnswer == 1 && Match.Opponent.rematchAnswer == 1;
+            bool rematchAgreed = Match.Me.rematchAnswer == 1 && Match.Opponent.rematchAnswer == 1;
             State = STATE.OPENED;
             Match.InitUser();
-            Platform.SafeCallback(rematchCallback,re);
+            Platform.SafeCallback(rematchCallback,rematchAgreed);
             rematchCallback = null;
         }
 
@@ -210,10 +210,10 @@ public class MatchImplBase
                 Debugger.Assert(answer!=0,"MatchImplBase.OnRecv[Packet.REMATCH] Recieve message must 1 or 2,msg is"+answer);
                 Match.Opponent.rematchAnswer = answer;
                 if(Match.Me.rematchAnswer!=0) {
-                    bool re = Match.Me.rematchAnswer == 1 && Match.Opponent.rematchAnswer == 1;
+                    bool rematchAgreed = Match.Me.rematchAnswer == 1 && Match.Opponent.rematchAnswer == 1;
                     State = STATE.OPENED;
                     Match.InitUser();
-                    Platform.SafeCallback(rematchCallback,re);
+                    Platform.SafeCallback(rematchCallback,rematchAgreed);
                     rematchCallback = null;
                 }
             }
@@ -244,8 +244,7 @@ public class MatchImplBase
             binForm.Binder = new PacketBinder();
             memStream.Write(arrBytes, offset, arrBytes.Length-offset);
             memStream.Seek(0, SeekOrigin.Begin);
-            var obj = binForm.Deserialize(memStream);
-            return obj;
+            return binForm.Deserialize(memStream);
         }
     }
 

@@ -67,8 +67,8 @@ public class MatchGPGS101 : MatchImplBase , RealTimeMultiplayerListener
             }
             else
             {
-                Participant p = PlayGamesPlatform.Instance.RealTime.GetSelf();
-                Debugger.Assert(false,"MatchGPGS101.OnRoomConencted any match "+p.ParticipantId+","+participantList[0].ParticipantId+","+participantList[1].ParticipantId);
+                Participant self = PlayGamesPlatform.Instance.RealTime.GetSelf();
+                Debugger.Assert(false,"MatchGPGS101.OnRoomConencted any match "+self.ParticipantId+","+participantList[0].ParticipantId+","+participantList[1].ParticipantId);
             }
             Debugger.Log("MatchGPGS101.OnRoomConencted IsMaster set : "+Match.IsMaster);
         }
@@ -104,9 +104,9 @@ public class MatchGPGS101 : MatchImplBase , RealTimeMultiplayerListener
     public void OnRealTimeMessageReceived(bool isReliable, string senderId, byte[] data)
     {
         byte cmd = data[0];
-        object obj = ByteArrayToObject(data,1);
+        object msg = ByteArrayToObject(data,1);
         Debugger.Log ("MatchGPGS101.OnRealTimeMessageReceived : cmd("+cmd+") isReliable("+isReliable+") senderId("+senderId+") dateLen("+data.Length+")");
-        OnRecvInternal(cmd,obj);
+        OnRecvInternal(cmd,msg);
     }
 }
 }
