@@ -228,7 +228,7 @@ public class SocialPlatformContext : MonoBehaviour {
 
 	void		SendPlayerStatData() {
 		Debugger.Assert(Social.localUser.authenticated, "SocialPlatformContext.SendPlayerStatData : GooglePlayService Not Authenticated");
-		((GooglePlayGames.PlayGamesLocalUser)Social.localUser).GetStats((rc, stats) => {
+		((PlayGamesLocalUser)Social.localUser).GetStats((rc, stats) => {
 			// Any positive status code, or stats marked invalid, skips logging.
 			if (rc > 0 || stats.Valid == false) {
 				Debug.Log("SocialPlatformContext.SendPlayerStatData : Fail");

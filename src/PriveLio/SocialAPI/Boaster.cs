@@ -82,7 +82,6 @@ namespace PriveLio.SocialAPI
   
         public static void Twit(string message, System.Action<bool> callback = null)
         {
-            return;
         }
        
        
