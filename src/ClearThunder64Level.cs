@@ -3,8 +3,7 @@ using System;
 using PriveLio.Quest;
 
 /// <summary>
-/// Pays 10 coins after level 64 of pack 2 has been cleared. The pack is also written as the literal
-/// 2 below, so it must change together with PACKAGE.
+/// Pays 10 coins after level 64 of pack 2 has been cleared.
 /// </summary>
 public class ClearThunder64Level : MahjongQuest
 {
@@ -37,9 +36,9 @@ public class ClearThunder64Level : MahjongQuest
             Debugger.Assert(PACKAGE < Data.Root.Data.packages.Length);
 
             Debugger.Assert(LV_INDEX >= 0);
-            Debugger.Assert(LV_INDEX < Data.Root.Data.packages[2].levels.Length);
+            Debugger.Assert(LV_INDEX < Data.Root.Data.packages[PACKAGE].levels.Length);
 
-            return Data.Root.Data.packages[2].levels[LV_INDEX].record.clearCount > 0;
+            return Data.Root.Data.packages[PACKAGE].levels[LV_INDEX].record.clearCount > 0;
         }
     }
 
@@ -72,8 +71,8 @@ public class ClearThunder64Level : MahjongQuest
     /// </summary>
     private void OnClearedLevel(Level level)
     {
-        if (Data.Root.Data.packages[2].levels[LV_INDEX].record.clearCount == 1 &&
-            level.PackNumber == 2 &&
+        if (Data.Root.Data.packages[PACKAGE].levels[LV_INDEX].record.clearCount == 1 &&
+            level.PackNumber == PACKAGE &&
             level.LevelNumber == LV_INDEX)
         {
             State = STATE.ACHIEVED;
