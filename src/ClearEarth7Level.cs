@@ -33,11 +33,11 @@ public class ClearEarth7Level : MahjongQuest
             Debugger.Assert(PACKAGE < DataContainer<Data.Root>.Data.packages.Length);
 
             Debugger.Assert(true);
-            Debugger.Assert(6 < DataContainer<Data.Root>.Data.packages[ PACKAGE ].levels.Length);
+            Debugger.Assert(LV_INDEX < DataContainer<Data.Root>.Data.packages[ PACKAGE ].levels.Length);
 
             // Reads the saved record, so a clear made before tracking began still counts as
             // achieved.
-            return DataContainer<Data.Root>.Data.packages[ 1 ].levels[ 6 ].record.clearCount > 0;
+            return DataContainer<Data.Root>.Data.packages[ PACKAGE ].levels[ LV_INDEX ].record.clearCount > 0;
         }
     }
     public override void BeginTracking()
@@ -68,9 +68,9 @@ public class ClearEarth7Level : MahjongQuest
         // Matches only the first clear. The count must already be exactly 1 when the event
         // arrives, so the record has to be updated before onClearedLevel is raised. Later clears
         // leave State alone.
-        if( DataContainer<Data.Root>.Data.packages[ 1 ].levels[ 6 ].record.clearCount == 1 &&
-            level.PackNumber == 1 &&
-            level.LevelNumber == 6 )
+        if( DataContainer<Data.Root>.Data.packages[ PACKAGE ].levels[ LV_INDEX ].record.clearCount == 1 &&
+            level.PackNumber == PACKAGE &&
+            level.LevelNumber == LV_INDEX )
         {
             State = PriveLio.Quest.STATE.ACHIEVED;
         }

@@ -37,8 +37,8 @@ public class ClearHeaven7Level : MahjongQuest
             Debugger.Assert(PACKAGE < DataContainer<Data.Root>.Data.packages.Length);
             // Level index must lie within 4..99.
             Debugger.Assert(LV_INDEX >= 4 && LV_INDEX < 100);
-            Debugger.Assert(6 < DataContainer<Data.Root>.Data.packages[PACKAGE].levels.Length);
-            return DataContainer<Data.Root>.Data.packages[PACKAGE].levels[6].record.clearCount > 0;
+            Debugger.Assert(LV_INDEX < DataContainer<Data.Root>.Data.packages[PACKAGE].levels.Length);
+            return DataContainer<Data.Root>.Data.packages[PACKAGE].levels[LV_INDEX].record.clearCount > 0;
         }
     }
 
@@ -71,7 +71,7 @@ public class ClearHeaven7Level : MahjongQuest
     {
         // Only a count of exactly 1 passes, so replaying the level later never sets the state
         // again.
-        if (DataContainer<Data.Root>.Data.packages[PACKAGE].levels[6].record.clearCount == 1)
+        if (DataContainer<Data.Root>.Data.packages[PACKAGE].levels[LV_INDEX].record.clearCount == 1)
         {
             // Any cleared level raises the event, so pack and level must both match.
             if (level.PackNumber == PACKAGE && level.LevelNumber == LV_INDEX)

@@ -40,11 +40,11 @@ public class ClearLand2Level: MahjongQuest
             PriveLio.Diagnostics.Debugger.Assert( DataContainer<Data.Root>.Data != null);
             PriveLio.Diagnostics.Debugger.Assert( PACKAGE < DataContainer<Data.Root>.Data.packages.Length);
             PriveLio.Diagnostics.Debugger.Assert( DataContainer<Data.Root>.Data.packages[PACKAGE].levels != null);
-            // The literal 1 is the zero-based level index, so pack 13 must hold at least 2 levels.
-            PriveLio.Diagnostics.Debugger.Assert( 1 < DataContainer<Data.Root>.Data.packages[PACKAGE].levels.Length);
+            // Both indices are zero-based, so pack 13 must hold at least 2 levels.
+            PriveLio.Diagnostics.Debugger.Assert( LV_INDEX < DataContainer<Data.Root>.Data.packages[PACKAGE].levels.Length);
             
             // Reads the saved record, so a clear made before tracking began still counts.
-            return DataContainer<Data.Root>.Data.packages[PACKAGE].levels[1].record.clearCount > 0;
+            return DataContainer<Data.Root>.Data.packages[PACKAGE].levels[LV_INDEX].record.clearCount > 0;
         }
     }    
 
@@ -82,10 +82,10 @@ public class ClearLand2Level: MahjongQuest
     {
         // Only the clear that brings the count to exactly 1 sets the state; later replays leave it
         // alone.
-        if (DataContainer<Data.Root>.Data.packages[PACKAGE].levels[1].record.clearCount == 1) 
+        if (DataContainer<Data.Root>.Data.packages[PACKAGE].levels[LV_INDEX].record.clearCount == 1) 
         {
             // The event fires for every level, so both pack and level must match.
-            if (level.PackNumber == PACKAGE && level.LevelNumber == 1)
+            if (level.PackNumber == PACKAGE && level.LevelNumber == LV_INDEX)
             {
                 State = PriveLio.Quest.STATE.ACHIEVED;
             }

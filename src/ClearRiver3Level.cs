@@ -8,8 +8,7 @@ public class ClearRiver3Level : MahjongQuest
 {
     private const int PACKAGE = 12;
     /// <summary>
-    /// This index is zero-based, so 2 addresses the level the description calls 3. The getters
-    /// below use the literal 2, which must stay equal to this value.
+    /// This index is zero-based, so 2 addresses the level the description calls 3.
     /// </summary>
     private const int LV_INDEX = 2;
 
@@ -49,10 +48,10 @@ public class ClearRiver3Level : MahjongQuest
             PriveLio.Diagnostics.Debugger.Assert(true);
             PriveLio.Diagnostics.Debugger.Assert(PACKAGE < DataContainer<Data.Root>.Data.packages.Length);
             PriveLio.Diagnostics.Debugger.Assert(true);
-            PriveLio.Diagnostics.Debugger.Assert(2 < DataContainer<Data.Root>.Data.packages[PACKAGE].levels.Length);
+            PriveLio.Diagnostics.Debugger.Assert(LV_INDEX < DataContainer<Data.Root>.Data.packages[PACKAGE].levels.Length);
             // This reads the saved clear count, so a level cleared before tracking began still
             // counts as achieved.
-            return DataContainer<Data.Root>.Data.packages[PACKAGE].levels[2].record.clearCount > 0;
+            return DataContainer<Data.Root>.Data.packages[PACKAGE].levels[LV_INDEX].record.clearCount > 0;
         }
     }
 
@@ -83,8 +82,8 @@ public class ClearRiver3Level : MahjongQuest
     {
         // A clear count of exactly 1 limits this to the first clear. Other levels and repeat
         // clears leave State unchanged.
-        if (DataContainer<Data.Root>.Data.packages[PACKAGE].levels[2].record.clearCount == 1 &&
-            level.PackNumber == PACKAGE && level.LevelNumber == 2)
+        if (DataContainer<Data.Root>.Data.packages[PACKAGE].levels[LV_INDEX].record.clearCount == 1 &&
+            level.PackNumber == PACKAGE && level.LevelNumber == LV_INDEX)
         {
             this.State = STATE.ACHIEVED;
         }

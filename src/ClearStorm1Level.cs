@@ -8,8 +8,7 @@ public class ClearStorm1Level : MahjongQuest
 {
     private const int PACKAGE = 14;
     /// <summary>
-    /// This index is zero-based, so 0 is the first level, which the description calls 1. The
-    /// getters below use the literal 0, which must stay equal to this value.
+    /// This index is zero-based, so 0 is the first level, which the description calls 1.
     /// </summary>
     private const int LV_INDEX = 0;
 
@@ -49,9 +48,8 @@ public class ClearStorm1Level : MahjongQuest
             PriveLio.Diagnostics.Debugger.Assert(true);
             PriveLio.Diagnostics.Debugger.Assert(PACKAGE < DataContainer<Data.Root>.Data.packages.Length);
             PriveLio.Diagnostics.Debugger.Assert(true);
-            // A non-empty level list is the same bound as 0 < Length for index 0.
-            PriveLio.Diagnostics.Debugger.Assert(DataContainer<Data.Root>.Data.packages[PACKAGE].levels.Length != 0);
-            return DataContainer<Data.Root>.Data.packages[PACKAGE].levels[0].record.clearCount > 0;
+            PriveLio.Diagnostics.Debugger.Assert(LV_INDEX < DataContainer<Data.Root>.Data.packages[PACKAGE].levels.Length);
+            return DataContainer<Data.Root>.Data.packages[PACKAGE].levels[LV_INDEX].record.clearCount > 0;
         }
     }
 
@@ -82,8 +80,8 @@ public class ClearStorm1Level : MahjongQuest
     {
         // A clear count of exactly 1 limits this to the first clear. Other levels and repeat
         // clears leave State unchanged.
-        if (DataContainer<Data.Root>.Data.packages[PACKAGE].levels[0].record.clearCount == 1 &&
-            level.PackNumber == PACKAGE && level.LevelNumber == 0)
+        if (DataContainer<Data.Root>.Data.packages[PACKAGE].levels[LV_INDEX].record.clearCount == 1 &&
+            level.PackNumber == PACKAGE && level.LevelNumber == LV_INDEX)
         {
             this.State = STATE.ACHIEVED;
         }
