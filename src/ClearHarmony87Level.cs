@@ -33,11 +33,11 @@ public class ClearHarmony87Level : MahjongQuest
     {
         get
         {
-            Debugger.Assert(ClearHarmony87Level.PACKAGE >= 8);
+            Debugger.Assert(PACKAGE >= 8);
             Debugger.Assert(PACKAGE < DataContainer<Data.Root>.Data.packages.Length);
             // Level index must lie within 4..99; the next check keeps it inside this pack's level
             // array.
-            Debugger.Assert(ClearHarmony87Level.LV_INDEX >= 4 && ClearHarmony87Level.LV_INDEX < 100);
+            Debugger.Assert(LV_INDEX >= 4 && LV_INDEX < 100);
             Debugger.Assert(LV_INDEX < DataContainer<Data.Root>.Data.packages[PACKAGE].levels.Length);
             return DataContainer<Data.Root>.Data.packages[PACKAGE].levels[LV_INDEX].record.clearCount > 0;
         }

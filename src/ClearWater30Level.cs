@@ -31,8 +31,7 @@ public class ClearWater30Level : MahjongQuest
         get
         {
             Debugger.Assert(PACKAGE >= 0);
-            // A length above 0 covers the index only while PACKAGE stays 0.
-            Debugger.Assert(Data.Root.Data.packages.Length > 0);
+            Debugger.Assert(Data.Root.Data.packages.Length > PACKAGE);
 
             Debugger.Assert(LV_INDEX >= 0);
             Debugger.Assert(LV_INDEX < Data.Root.Data.packages[PACKAGE].levels.Length);

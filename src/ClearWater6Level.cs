@@ -3,8 +3,7 @@ using System;
 using PriveLio.Quest;
 
 /// <summary>
-/// Pays 10 coins after level 6 of pack 0 has been cleared. The literals 0 and 5 below repeat
-/// PACKAGE and LV_INDEX and must change with them.
+/// Pays 10 coins after level 6 of pack 0 has been cleared.
 /// </summary>
 public class ClearWater6Level : MahjongQuest
 {
@@ -31,13 +30,13 @@ public class ClearWater6Level : MahjongQuest
         get
         {
             Debugger.Assert(PACKAGE >= 0);
-            Debugger.Assert(Data.Root.Data.packages.Length > 0);
+            Debugger.Assert(Data.Root.Data.packages.Length > PACKAGE);
 
-            Debugger.Assert(5 >= 0);
-            Debugger.Assert(5 < Data.Root.Data.packages[0].levels.Length);
+            Debugger.Assert(LV_INDEX >= 0);
+            Debugger.Assert(LV_INDEX < Data.Root.Data.packages[PACKAGE].levels.Length);
 
             // This is true after any clear, including earlier ones, so progress shows 1/1.
-            return Data.Root.Data.packages[0].levels[5].record.clearCount > 0;
+            return Data.Root.Data.packages[PACKAGE].levels[LV_INDEX].record.clearCount > 0;
         }
     }
 
@@ -72,7 +71,7 @@ public class ClearWater6Level : MahjongQuest
     {
         if (Data.Root.Data.packages[PACKAGE].levels[LV_INDEX].record.clearCount == 1 &&
             level.PackNumber == PACKAGE &&
-            level.LevelNumber == 5)
+            level.LevelNumber == LV_INDEX)
         {
             State = STATE.ACHIEVED;
         }
