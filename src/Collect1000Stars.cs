@@ -74,7 +74,7 @@ public class Collect1000Stars : MahjongQuest
 		get 
 		{ 
 			// Not clamped: 1500 stars gives 1.5.
-			return (DataContainer<Data.Root>.Data.TotalStarCount) / 1000.0f;
+			return DataContainer<Data.Root>.Data.TotalStarCount / (float)TARGET_COUNT;
 		}
 	}
 

@@ -74,7 +74,7 @@ public class Collect100Stars : MahjongQuest
 		get 
 		{
 			// Not clamped: 150 stars gives 1.5.
-			return (DataContainer<Data.Root>.Data.TotalStarCount) / 100.0f;
+			return DataContainer<Data.Root>.Data.TotalStarCount / (float)TARGET_COUNT;
 		}
 	}
 	

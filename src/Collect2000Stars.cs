@@ -74,7 +74,7 @@ public class Collect2000Stars : MahjongQuest
 		get 
 		{
 			// Not clamped: 3000 stars gives 1.5.
-			return (DataContainer<Data.Root>.Data.TotalStarCount) / 2000.0f;
+			return DataContainer<Data.Root>.Data.TotalStarCount / (float)TARGET_COUNT;
 		}
 	}
 	

@@ -74,7 +74,7 @@ public class Collect3000Stars : MahjongQuest
 		get 
 		{
 			// Not clamped: 4500 stars gives 1.5.
-			return (DataContainer<Data.Root>.Data.TotalStarCount) / 3000.0f;
+			return DataContainer<Data.Root>.Data.TotalStarCount / (float)TARGET_COUNT;
 		}
 	}
 	

@@ -74,7 +74,7 @@ public class Collect4000Stars : MahjongQuest
 		get 
 		{
 			// Not clamped: 6000 stars gives 1.5.
-			return (DataContainer<Data.Root>.Data.TotalStarCount) / 4000.0f;
+			return DataContainer<Data.Root>.Data.TotalStarCount / (float)TARGET_COUNT;
 		}
 	}
 	

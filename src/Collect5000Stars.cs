@@ -74,7 +74,7 @@ public class Collect5000Stars : MahjongQuest
 		get 
 		{
 			// Not clamped: 7500 stars gives 1.5.
-			return (DataContainer<Data.Root>.Data.TotalStarCount) / 5000.0f;
+			return DataContainer<Data.Root>.Data.TotalStarCount / (float)TARGET_COUNT;
 		}
 	}
 	

@@ -74,7 +74,7 @@ public class Collect500Stars : MahjongQuest
 		get 
 		{
 			// Not clamped: 750 stars gives 1.5.
-			return (DataContainer<Data.Root>.Data.TotalStarCount) / 500.0f;
+			return DataContainer<Data.Root>.Data.TotalStarCount / (float)TARGET_COUNT;
 		}
 	}
 	
