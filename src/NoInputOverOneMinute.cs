@@ -64,10 +64,9 @@ public class NoInputOverOneMinute : MahjongQuest
     public override string GetProgress()
     {
         // Yields "0/1" before the record flag is set and "1/1" after.
-        int achievedCount = 0 + (IsAchieved ? 1 : 0);
+        int achievedCount = IsAchieved ? 1 : 0;
         int totalCount = 1;
-        string ret = string.Format("{0}/{1}", achievedCount, totalCount);
-        return ret;
+        return string.Format("{0}/{1}", achievedCount, totalCount);
     }
 
     void OnAchieved()
