@@ -29,10 +29,10 @@ public class ClearEarth40Level : MahjongQuest
     {
         get
         {
-            Debugger.Assert(true);
+            Debugger.Assert(PACKAGE >= 0);
             Debugger.Assert(PACKAGE < DataContainer<Data.Root>.Data.packages.Length);
 
-            Debugger.Assert(true);
+            Debugger.Assert(LV_INDEX >= 0);
             Debugger.Assert(LV_INDEX < DataContainer<Data.Root>.Data.packages[ PACKAGE ].levels.Length);
 
             // Reads the saved record, so a clear made before tracking began still counts as
