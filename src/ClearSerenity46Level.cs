@@ -45,9 +45,9 @@ public class ClearSerenity46Level : MahjongQuest
     {
         get
         {
-            PriveLio.Diagnostics.Debugger.Assert(true);
+            PriveLio.Diagnostics.Debugger.Assert(PACKAGE >= 0);
             PriveLio.Diagnostics.Debugger.Assert(PACKAGE < DataContainer<Data.Root>.Data.packages.Length);
-            PriveLio.Diagnostics.Debugger.Assert(true);
+            PriveLio.Diagnostics.Debugger.Assert(LV_INDEX >= 0);
             PriveLio.Diagnostics.Debugger.Assert(LV_INDEX < DataContainer<Data.Root>.Data.packages[PACKAGE].levels.Length);
             // This reads the saved clear count, so a level cleared before tracking began still
             // counts as achieved.

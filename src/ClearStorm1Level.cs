@@ -45,9 +45,9 @@ public class ClearStorm1Level : MahjongQuest
     {
         get
         {
-            PriveLio.Diagnostics.Debugger.Assert(true);
+            PriveLio.Diagnostics.Debugger.Assert(PACKAGE >= 0);
             PriveLio.Diagnostics.Debugger.Assert(PACKAGE < DataContainer<Data.Root>.Data.packages.Length);
-            PriveLio.Diagnostics.Debugger.Assert(true);
+            PriveLio.Diagnostics.Debugger.Assert(LV_INDEX >= 0);
             PriveLio.Diagnostics.Debugger.Assert(LV_INDEX < DataContainer<Data.Root>.Data.packages[PACKAGE].levels.Length);
             return DataContainer<Data.Root>.Data.packages[PACKAGE].levels[LV_INDEX].record.clearCount > 0;
         }
