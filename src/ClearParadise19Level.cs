@@ -23,11 +23,7 @@ public class ClearParadise19Level : MahjongQuest
 	#endregion
 
 	#region Properties
-	/// <summary>
-	/// Returns LV_INDEX, which is 18, the same group value the other package 17 quests return
-	/// directly.
-	/// </summary>
-	public override int GroupIndex { get { return LV_INDEX; } }
+	public override int GroupIndex { get { return 18; } }
 	public override int Index { get { return 1; } }
 	public override string Title { get { return "光彩夺目！"; } }
 	public override string Description { get { return "完成'光'的第19关。"; } }

@@ -692,7 +692,7 @@ public class ClearPopupHandler : MonoBehaviour, IPopupWnd, IHandlerBase
 			};
 				// Coins launch staggered, 0.2 s apart, starting at 0.5 s. Each arcs up and left by
 				// one unit before flying to the coin UI. The fixed z of -50.1 keeps them in front.
-				anim.Insert((float)i * 0.2f + 0.5f, HOTween.To(tempObj.transform, 1f, new TweenParms().Prop("position", new PlugVector3Path(pathPoints, EaseType.EaseOutCubic, PathType.Curved))));
+				anim.Insert(i * 0.2f + 0.5f, HOTween.To(tempObj.transform, 1f, new TweenParms().Prop("position", new PlugVector3Path(pathPoints, EaseType.EaseOutCubic, PathType.Curved))));
 			}
 		}
 

@@ -195,9 +195,9 @@ public class DailySceneHandler : MonoBehaviour, IGameScene, IHandlerBase, IScrol
 		}
 	}
 
-	private void SelectDay(int Index)
+	private void SelectDay(int index)
 	{
-		DayItem day = dayItems[Index];
+		DayItem day = dayItems[index];
 		OnClickDay(day);
 	}
 #endregion
